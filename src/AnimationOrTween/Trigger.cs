@@ -1,0 +1,26 @@
+using UnityEngine;
+
+namespace AnimationOrTween
+{
+	/// <summary>
+	/// Event trigger condition.
+	/// </summary>
+
+	public enum Trigger
+	{
+		OnClick,
+		OnHover,
+		OnPress,
+		OnHoverTrue,
+		OnHoverFalse,
+		OnPressTrue,
+		OnPressFalse,
+		OnActivate,
+		OnActivateTrue,
+		OnActivateFalse,
+		OnDoubleClick,
+		OnSelect,
+		OnSelectTrue,
+		OnSelectFalse,
+	}
+}

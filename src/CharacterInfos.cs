@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public enum SellMode{
+	COIN,
+	GOLD,
+	EAT_PAGES,
+	SOCIAL
+}
+
+[AddComponentMenu("Norreno Studios/Actors/Character Infos")]
+public class CharacterInfos : MonoBehaviour {
+	public string nameID;
+	public int coinPrice;
+	public SellMode sellMode;
+	public string storeItemID;
+	public bool unlocked;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public class CoinSpawnProbability {
+	public GameObject coinTypePrefab;
+	
+	public float probability;
+}

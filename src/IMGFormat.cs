@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Image formats the slicer handles.
+/// </summary>
+public enum IMGFormat
+{
+	Tga,
+	Jpg
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[AddComponentMenu("Norreno Studios/Actors/Main Character Trigger Message Broadcaster")]
+public class MainCharacterTriggerMessageBroadcaster : MonoBehaviour {
+	
+	public MainCharacterController mainCharController;
+
+}

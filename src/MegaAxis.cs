@@ -1,0 +1,7 @@
+/// <summary>
+/// Axes used by math helpers.
+/// </summary>
+public enum MegaAxis
+{
+	X, Y, Z
+}

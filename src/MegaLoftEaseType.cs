@@ -1,0 +1,18 @@
+using UnityEngine;
+
+/// <summary>
+/// Easing curves for loft values.
+/// </summary>
+public enum MegaLoftEaseType
+{
+	Sine,
+	Expo,
+	Circ,
+	Quad,
+	Cubic,
+	Quart,
+	Quint,
+	Back,
+	Square,
+	Lerp
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Integration method for rope physics.
+/// </summary>
+public enum MegaRopeSolverType
+{
+	Euler,
+	Verlet,
+}

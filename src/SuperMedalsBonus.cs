@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[AddComponentMenu("Norreno Studios/Coins And Bonuses/Bonuses/Super Medals Bonus")]
+public class SuperMedalsBonus : Bonus {
+
+}

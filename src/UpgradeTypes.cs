@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Kinds of upgrades the slider can show.
+/// </summary>
+public enum UpgradeTypes {
+	DoubleDuration,
+	MagnetDuration,
+	NewMedals,
+	ShieldDuration
+}
