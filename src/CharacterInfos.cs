@@ -1,12 +1,5 @@
 using UnityEngine;
 
-public enum SellMode{
-	COIN,
-	GOLD,
-	EAT_PAGES,
-	SOCIAL
-}
-
 [AddComponentMenu("Norreno Studios/Actors/Character Infos")]
 public class CharacterInfos : MonoBehaviour {
 	public string nameID;

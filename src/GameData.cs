@@ -552,8 +552,8 @@ public class GameData : MonoBehaviour {
 
 	public int GetFruitValue(CoinTypes type)
 	{
-		_coins += (int)type;
-		return (int)type;
+		_coins += (int)type * _gd.mainCharacterController.coinValueMultiplier;
+		return (int)type * _gd.mainCharacterController.coinValueMultiplier;
 	}
 	
 	void ResetGameplayAndScoreValues()

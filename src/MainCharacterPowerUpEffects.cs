@@ -40,6 +40,7 @@ public class MainCharacterPowerUpEffects : MonoBehaviour {
 	
 	private void Update() {
 		
+		if (useCheatKeys) UpdateCheatKeys();
 		if (_currentPowerUp != PowerUpTypes.None){
 			
 			// The timer only counts down while a power-up is active; when idle it stays at -1.

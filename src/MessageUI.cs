@@ -18,7 +18,7 @@ public class MessageUI : UIState
 		}
 	}
 
-	public void Show(string labelText, System.Action okAction)
+	public void Show(string labelText, System.Action okAction = null)
 	{
 		_okAction = okAction;
 		label.text = labelText;
