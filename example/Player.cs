@@ -9,10 +9,13 @@ using Object = UnityEngine.Object;
 public static class Player {
 	public const float frameLength = 1f / 30f;
 
-	// Runs the game for the given time, frame by frame, until it quits.
+	// Runs the game for the given time (at least one frame), frame by frame, until it quits.
 	public static void Wait(float seconds) {
-		for (float t = 0f; t < seconds - 0.0001f && !EngineHost.quitRequested; t += frameLength)
+		float t = 0f;
+		do {
 			EngineHost.Frame(frameLength);
+			t += frameLength;
+		} while (t < seconds - 0.0001f && !EngineHost.quitRequested);
 	}
 
 	// Taps a visible button: an active object of that name (or PARENT/NAME) with an enabled collider.
@@ -28,8 +31,7 @@ public static class Player {
 	// Holds a key for the given time (at least one frame), then releases it.
 	public static void Key(KeyCode key, float seconds) {
 		EngineHost.HoldKey(key);
-		EngineHost.Frame(frameLength);
-		Wait(seconds - frameLength);
+		Wait(seconds);
 		EngineHost.ReleaseKey(key);
 		Wait(frameLength);
 	}

@@ -27,7 +27,10 @@ public static class Program {
 			}
 			if (!EngineHost.quitRequested) Console.Write(Player.ScreenText());
 		}
-		if (!EngineHost.quitRequested) Application.Quit();
+		if (!EngineHost.quitRequested) {
+			Application.Quit();
+			Player.Wait(0f);
+		}
 		Console.WriteLine("bye");
 	}
 

@@ -21,6 +21,8 @@ public static partial class Scene {
 		Transform ui = root.transform;
 		Camera uiCamera = Make("UICamera", ui, typeof(Camera), typeof(UICamera)).camera;
 		uiCamera.orthographicSize = 400f;
+		// Parenting keeps the world position: the camera goes to the root, where the UI is seen from.
+		uiCamera.transform.localPosition = Vector3.zero;
 		// The character preview's viewport follows two markers of the menu.
 		UIViewport viewport = Make("PreviewCamera", ui, typeof(Camera), typeof(UIViewport)).GetComponent<UIViewport>();
 		viewport.sourceCamera = uiCamera;
@@ -162,10 +164,14 @@ public static partial class Scene {
 
 	static void BuildManagers() {
 		Localization loc = Make<Localization>("Localization", null);
-		string file = Path.Combine(AppContext.BaseDirectory, "Languages", "English.txt");
-		TextAsset english = new TextAsset(File.ReadAllText(file));
-		english.name = "English";
-		loc.languages = new[] { english };
+		// Every language file beside the host, by name (English first); the first is the default.
+		string[] files = Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Languages"), "*.txt");
+		Array.Sort(files, StringComparer.Ordinal);
+		loc.languages = new TextAsset[files.Length];
+		for (int i = 0; i < files.Length; i++) {
+			loc.languages[i] = new TextAsset(File.ReadAllText(files[i]));
+			loc.languages[i].name = Path.GetFileNameWithoutExtension(files[i]);
+		}
 
 		Make<AnalyticsManager>("AnalyticsManager", null);
 		Make<PlayHavenRewardsReceiver>("PlayHavenRewardsReceiver", null);

@@ -18,6 +18,8 @@ public abstract class GameTest : IDisposable {
 
 	// Closes the game and starts it again, as a player would; saved prefs stay.
 	protected static void Start() {
+		// The jukebox is static, as on the device, where only a new process starts it afresh.
+		if (Jukebox.initialized) Jukebox.DestroyAll();
 		EngineHost.Reset();
 		EngineHost.SetRandomSeed(1);
 		Scene.Load();
