@@ -56,7 +56,7 @@ public static partial class Scene {
 			Coins(s, new[] { Line(0, 4f, 36f) }, new[] { Line(1, 4f, 16f), Line(1, 26f, 36f) });
 		}), low = Straight("obstacleLow", s => { Low(s, 22f); Coins(s, new[] { Line(1, 14f, 34f, true) }); }),
 			both = Straight("obstacleBoth", s => { Both(s, 22f, 0, 2); Coins(s, new[] { Line(1, 4f, 36f) }); }),
-			hole = Straight("hole", s => Coins(s, new[] { Line(1, 12f, 34f, true) }), 40f, 20f, 26f),
+			hole = Straight("hole", s => Coins(s, new[] { Line(1, 16f, 34f, true) }), 40f, 20f, 26f),
 			liana = LianaSegment(), branches = Straight("branches", Branches, 100f), interactive = Straight("interactive", Interactive);
 		string[] lessons = { "TutorialJump", "TutorialSlide", "SwipeLeftTutorial", "SwipeRightTutorial" };
 		Action<GameObject>[] obstacles = { s => Low(s, 18f), s => High(s, 18f), s => Both(s, 24f, 1, 2), s => Both(s, 24f, 0, 2) };
@@ -125,8 +125,9 @@ public static partial class Scene {
 	// power-up and bonus effects, shadow. Its colliders are trigger children (the Rigidbody on the root
 	// gets their trigger messages): coinCollector picks coins up; magnet, off but while a magnet lasts,
 	// pulls them. The magnet's box holds the collector's, so one of them meets a changeEnvTrigger first.
+	// SwipeDetector updates first: a swipe is read in its own frame, so the tutorial's is applied once.
 	static MainCharacterController Character(MainCameraManager rig) {
-		character = Make("Character", null, typeof(MainCharacterController), typeof(MegaShapeFollow), typeof(SwipeDetector),
+		character = Make("Character", null, typeof(SwipeDetector), typeof(MainCharacterController), typeof(MegaShapeFollow),
 			typeof(AudioSource), typeof(MainCharacterSounds), typeof(MainCharacterParticles), typeof(MainCharacterPowerUpEffects),
 			typeof(MainCharacterBonusEffects), typeof(ShadowDecal), typeof(CharacterInfos), typeof(MaincCharGfxTriggerCollision), typeof(Rigidbody));
 		Transform t = character.transform;
