@@ -30,9 +30,7 @@ public class CashUIState : UIState
 		UIManager.instance.currentState = uiToGoWhenBackIsPressed;
 	}
 
-	/// <summary>
-	/// The store's answer comes back through StoreManager's purchase callbacks, which GameData sets.
-	/// </summary>
+	// The store's answer comes back through StoreManager's purchase callbacks, which GameData sets.
 	public void BuyButtonPressed(GameObject btn)
 	{
 		UIStoreItem slot = (btn.transform.parent as Transform).GetComponent<UIStoreItem>();

@@ -20,9 +20,7 @@ public class CoinWidget : MonoBehaviour
 		gameObject.SetActiveRecursively(false);
 	}
 
-	/// <summary>
-	/// The market's back button returns to the screen that was current when this was called.
-	/// </summary>
+	// The market's back button returns to the screen that was current when this was called.
 	public void OpenShopMarket()
 	{
 		UIManager.instance.cashUIState.uiToGoWhenBackIsPressed = UIManager.instance.currentState;

@@ -1,25 +1,14 @@
 using UnityEngine;
 
-public class ConfirmUI : UIState
+// A MessageUI with a cancel button as well.
+public class ConfirmUI : MessageUI
 {
-	private System.Action _okAction;
 	private System.Action _abortAction;
-
-	public UILabel label;
 
 	public void Show(string labelText, System.Action okAction, System.Action abortAction)
 	{
-		_okAction = okAction;
 		_abortAction = abortAction;
-		label.text = labelText;
-		gameObject.SetActiveRecursively(true);
-	}
-
-	// Hides before running the action, so the action can show the dialog again.
-	public void OkButtonPressed(GameObject btn)
-	{
-		gameObject.SetActiveRecursively(false);
-		if(_okAction != null) _okAction();
+		Show(labelText, okAction);
 	}
 
 	public void CancelButtonPressed(GameObject btn)

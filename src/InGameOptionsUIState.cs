@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// The options reached from the pause screen.
-/// </summary>
+// The options reached from the pause screen.
 public class InGameOptionsUIState : OptionsUIState
 {
 	public override void BackButtonPressed(GameObject btn)

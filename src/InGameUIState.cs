@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-/// <summary>
-/// The run's screen. The pause button sends PauseButtonPressed here.
-/// </summary>
 public class InGameUIState : UIState
 {
 	public GameObject fadeObject;
@@ -23,9 +20,7 @@ public class InGameUIState : UIState
 		UIManager.instance.currentState = UIManager.instance.pauseUIState;
 	}
 
-	/// <summary>
-	/// Shows the fade for fadeTime seconds of game time; a new fade restarts the wait.
-	/// </summary>
+	// Shows the fade for fadeTime seconds of game time; a new fade restarts the wait.
 	public void DoFade()
 	{
 		fadeObject.SetActiveRecursively(true);

@@ -2,10 +2,8 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
-/// <summary>
-/// Scene singleton between the game and the app store. Items are matched to the store's products
-/// by googleStoreID; callers know them by localID.
-/// </summary>
+// Scene singleton between the game and the app store. Items are matched to the store's products
+// by googleStoreID; callers know them by localID.
 public class StoreManager : MonoBehaviour
 {
 	public enum PurchaseFailed
@@ -24,6 +22,7 @@ public class StoreManager : MonoBehaviour
 	public Action<string, int> purchasedSuccessCallback;
 	public Action<PurchaseFailed, string> purchasedFailedCallback;
 	public Action restorePurchaseSuccessCallback;
+	// Never called: the billing service has no restore failure.
 	public Action<RestorePurchasesFailed, string> restoreItemsFailedCallback;
 
 	private static StoreManager _instance = null;
@@ -47,22 +46,17 @@ public class StoreManager : MonoBehaviour
 		_instance = this;
 	}
 
-	/// <summary>
-	/// Built again on each read from the store's products, sorted by local id. Products without a
-	/// matching StoreItemInfo are left out.
-	/// </summary>
+	// Built again on each read from the store's products, sorted by local id. Products without a
+	// matching StoreItemInfo are left out.
 	public List<StoreItem> storeItems
 	{
 		get
 		{
 			List<StoreItem> items = new List<StoreItem>();
-			if(BillingService.products == null)
-				return items;
-
 			StoreItemInfo info;
 			foreach(BillingProduct product in BillingService.products)
 			{
-				info = GetStoreItemInfoFromPlatformID(product.productId);
+				info = Array.Find(storeItemInfos, i => i.googleStoreID == product.productId);
 				if(info != null)
 					items.Add(new StoreItem(info.localID, product.productId, product.price, product.currency));
 			}
@@ -73,22 +67,7 @@ public class StoreManager : MonoBehaviour
 
 	public StoreItemInfo GetStoreItemInfoFromLocalID(string localId)
 	{
-		for(int i = 0; i < storeItemInfos.Length; i++)
-		{
-			if(storeItemInfos[i].localID == localId)
-				return storeItemInfos[i];
-		}
-		return null;
-	}
-
-	StoreItemInfo GetStoreItemInfoFromPlatformID(string platformId)
-	{
-		for(int i = 0; i < storeItemInfos.Length; i++)
-		{
-			if(storeItemInfos[i].googleStoreID == platformId)
-				return storeItemInfos[i];
-		}
-		return null;
+		return Array.Find(storeItemInfos, i => i.localID == localId);
 	}
 
 	public void Purchase(string localId)
@@ -102,9 +81,7 @@ public class StoreManager : MonoBehaviour
 		});
 	}
 
-	/// <summary>
-	/// Packs are consumable: once consumed the same pack can be bought again.
-	/// </summary>
+	// Packs are consumable: once consumed the same pack can be bought again.
 	public void ConsumePurchase(string localId)
 	{
 		BillingService.Consume(GetStoreItemInfoFromLocalID(localId).googleStoreID);
@@ -115,9 +92,6 @@ public class StoreManager : MonoBehaviour
 		BillingService.RestorePurchases((List<string> productIds) => {
 			if(restorePurchaseSuccessCallback != null)
 				restorePurchaseSuccessCallback();
-		}, (string message) => {
-			if(restoreItemsFailedCallback != null)
-				restoreItemsFailedCallback(RestorePurchasesFailed.RestorePurchasesError, message);
 		});
 	}
 }

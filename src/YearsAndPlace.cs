@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections;
 
-/// <summary>
-/// The years-and-place caption of the stadium environment, shown for showTime seconds on entering it.
-/// </summary>
+// The years-and-place caption of the stadium environment, shown for showTime seconds on entering it.
 public class YearsAndPlace : MonoBehaviour
 {
 	public float showTime = 3.0f;

@@ -1,6 +1,6 @@
 // Stand-in for the app store's billing service behind StoreManager; not the real thing.
 // It answers unpaid: a purchase fails as not paid unless a test called MarkPaid for it, and a
-// restore gives back only paid purchases not yet consumed.
+// restore, which cannot fail, gives back only paid purchases not yet consumed.
 using System;
 using System.Collections.Generic;
 
@@ -22,7 +22,7 @@ public static class BillingService
 	public static void Purchase(string productId, Action<string> succeeded, Action<string, string> failed)
 	{
 		string error = null;
-		if (products == null || products.Find(p => p.productId == productId) == null)
+		if (products.Find(p => p.productId == productId) == null)
 			error = "unknown product";
 		else if (_owned.Contains(productId))
 			error = "already owned";
@@ -30,11 +30,11 @@ public static class BillingService
 			error = "not paid";
 		if (error != null)
 		{
-			if (failed != null) failed(productId, error);
+			failed(productId, error);
 			return;
 		}
 		_owned.Add(productId);
-		if (succeeded != null) succeeded(productId);
+		succeeded(productId);
 	}
 
 	public static void MarkPaid(string productId)
@@ -49,8 +49,8 @@ public static class BillingService
 			consumed.Add(productId);
 	}
 
-	public static void RestorePurchases(Action<List<string>> succeeded, Action<string> failed)
+	public static void RestorePurchases(Action<List<string>> succeeded)
 	{
-		if (succeeded != null) succeeded(new List<string>(_owned));
+		succeeded(new List<string>(_owned));
 	}
 }

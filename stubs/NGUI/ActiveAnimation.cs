@@ -2,8 +2,9 @@
 using UnityEngine;
 using AnimationOrTween;
 
-// Plays a legacy clip in real time (so it runs while the game is paused) and tells
-// eventReceiver's callWhenFinished when the clip has reached its end.
+// Plays a legacy clip forwards in real time (so it runs while the game is paused) and tells
+// eventReceiver's callWhenFinished when the clip has reached its end. The game passes only
+// Forward, DoNothing and DoNotDisable, so those arguments are not read.
 public class ActiveAnimation : IgnoreTimeScale
 {
 	public GameObject eventReceiver;
@@ -11,34 +12,24 @@ public class ActiveAnimation : IgnoreTimeScale
 
 	Animation mAnim;
 	string mClip;
-	float mDir = 1f, mSpeed = 1f;
-	DisableCondition mDisable;
+	float mSpeed = 1f;
 	bool mPlaying;
 
 	public static ActiveAnimation Play (Animation anim, string clipName, Direction playDirection,
-		EnableCondition enableBeforePlay = EnableCondition.DoNothing, DisableCondition disableCondition = DisableCondition.DoNotDisable)
+		EnableCondition enableBeforePlay, DisableCondition disableCondition)
 	{
 		if (anim == null) return null;
 		GameObject go = anim.gameObject;
-		if (!go.active)
-		{
-			if (enableBeforePlay != EnableCondition.EnableThenPlay) return null;
-			NGUITools.SetActive(go, true);
-		}
+		if (!go.active) return null;
 		if (string.IsNullOrEmpty(clipName)) clipName = anim.clip != null ? anim.clip.name : null;
 		AnimationState state = clipName != null ? anim[clipName] : null;
 		if (state == null) return null;
 
 		ActiveAnimation aa = go.GetComponent<ActiveAnimation>();
 		if (aa == null) aa = go.AddComponent<ActiveAnimation>();
-		if (playDirection == Direction.Toggle)
-			playDirection = aa.mClip == clipName && aa.mDir > 0f ? Direction.Reverse : Direction.Forward;
-
 		bool wasPlaying = anim.IsPlaying(clipName);
 		aa.mAnim = anim;
 		aa.mClip = clipName;
-		aa.mDir = (int)playDirection;
-		aa.mDisable = disableCondition;
 		anim.Play(clipName);
 		// The clip's own speed is set to 0: its time is advanced here, by real time.
 		if (state.speed != 0f) aa.mSpeed = Mathf.Abs(state.speed);
@@ -50,13 +41,13 @@ public class ActiveAnimation : IgnoreTimeScale
 		return aa;
 	}
 
-	// Back to the start of the clip for the current direction.
+	// Back to the start of the clip.
 	public void Reset ()
 	{
 		if (mAnim == null) return;
 		AnimationState state = mAnim[mClip];
 		if (state == null) return;
-		state.time = mDir > 0f ? 0f : state.length;
+		state.time = 0f;
 		mAnim.Sample();
 	}
 
@@ -67,10 +58,10 @@ public class ActiveAnimation : IgnoreTimeScale
 		AnimationState state = mAnim != null ? mAnim[mClip] : null;
 		if (state != null)
 		{
-			float t = state.time + mDir * mSpeed * delta;
+			float t = state.time + mSpeed * delta;
 			state.time = Mathf.Clamp(t, 0f, state.length);
 			mAnim.Sample();
-			if (mDir > 0f ? t < state.length : t > 0f) return;
+			if (t < state.length) return;
 			mAnim.Stop(mClip);
 			state.speed = mSpeed;
 		}
@@ -78,6 +69,5 @@ public class ActiveAnimation : IgnoreTimeScale
 		enabled = false;
 		if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished))
 			eventReceiver.SendMessage(callWhenFinished, SendMessageOptions.DontRequireReceiver);
-		if (mAnim != null && (int)mDisable == (int)mDir) NGUITools.SetActive(mAnim.gameObject, false);
 	}
 }

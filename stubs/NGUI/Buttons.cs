@@ -26,11 +26,7 @@ public class UIButtonColor : MonoBehaviour
 
 	void Start ()
 	{
-		if (!mStarted)
-		{
-			mStarted = true;
-			Init();
-		}
+		if (!mStarted) Init();
 	}
 
 	// Takes the target's colour at this time as the default one.
@@ -49,16 +45,19 @@ public class UIButtonColor : MonoBehaviour
 
 	public virtual void OnHover (bool isOver)
 	{
-		if (!enabled) return;
-		if (!mStarted) Init();
-		TweenColor.Begin(tweenTarget, 0.15f, isOver ? hover : defaultColor);
+		Fade(isOver, hover);
 	}
 
 	public virtual void OnPress (bool isPressed)
 	{
+		Fade(isPressed, pressed);
+	}
+
+	void Fade (bool on, Color onColor)
+	{
 		if (!enabled) return;
 		if (!mStarted) Init();
-		TweenColor.Begin(tweenTarget, 0.15f, isPressed ? pressed : defaultColor);
+		TweenColor.Begin(tweenTarget, 0.15f, on ? onColor : defaultColor);
 	}
 }
 

@@ -17,68 +17,54 @@ public class UICamera : MonoBehaviour
 	}
 }
 
-public class UIPopupList : MonoBehaviour
+// Base of the controls below: each new value is sent to eventReceiver's functionName.
+public class UIValueSender : MonoBehaviour
 {
-	public List<string> items = new List<string>();
 	public GameObject eventReceiver;
 	public string functionName;
+
+	protected void Change<T> (ref T field, T value)
+	{
+		if (EqualityComparer<T>.Default.Equals(field, value)) return;
+		field = value;
+		if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
+			eventReceiver.SendMessage(functionName, value, SendMessageOptions.DontRequireReceiver);
+	}
+}
+
+public class UIPopupList : UIValueSender
+{
+	public List<string> items = new List<string>();
 
 	string mSelection;
 
-	// A new selection is sent to eventReceiver's functionName.
 	public string selection
 	{
 		get { return mSelection; }
-		set
-		{
-			if (mSelection == value) return;
-			mSelection = value;
-			if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
-				eventReceiver.SendMessage(functionName, value, SendMessageOptions.DontRequireReceiver);
-		}
+		set { Change(ref mSelection, value); }
 	}
 }
 
-public class UISlider : MonoBehaviour
+public class UISlider : UIValueSender
 {
-	public GameObject eventReceiver;
-	public string functionName;
-
 	float mValue = 1f;
 
-	// From 0 to 1; a change is sent to eventReceiver's functionName.
+	// From 0 to 1.
 	public float sliderValue
 	{
 		get { return mValue; }
-		set
-		{
-			float v = Mathf.Clamp01(value);
-			if (mValue == v) return;
-			mValue = v;
-			if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
-				eventReceiver.SendMessage(functionName, v, SendMessageOptions.DontRequireReceiver);
-		}
+		set { Change(ref mValue, Mathf.Clamp01(value)); }
 	}
 }
 
-public class UICheckbox : MonoBehaviour
+public class UICheckbox : UIValueSender
 {
-	public GameObject eventReceiver;
-	public string functionName;
-
 	bool mChecked = false;
 
-	// A change is sent to eventReceiver's functionName.
 	public bool isChecked
 	{
 		get { return mChecked; }
-		set
-		{
-			if (mChecked == value) return;
-			mChecked = value;
-			if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
-				eventReceiver.SendMessage(functionName, value, SendMessageOptions.DontRequireReceiver);
-		}
+		set { Change(ref mChecked, value); }
 	}
 
 	// A click flips it.

@@ -6,8 +6,6 @@ using System.Collections.Generic;
 
 public enum GPGLeaderboardTimeScope
 {
-	Today,
-	Week,
 	AllTime
 }
 

@@ -6,9 +6,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum WrapMode { Default = 0, Once = 1, Loop = 2, ClampForever = 8 }
 	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-	public enum AnimationPlayMode { Stop = 0, Queue = 1, Mix = 2 }
+	public enum AnimationPlayMode { Stop = 0 }
 
 	public class AnimationEvent
 	{
@@ -31,45 +31,28 @@ namespace UnityEngine
 		public AnimationClip clip;
 		public float speed = 1f;
 		public float time;
-		public float weight;
 		public bool enabled;
 		public WrapMode wrapMode;
 
 		public float length { get { return clip.length; } }
-		public float normalizedTime
-		{
-			get { return length > 0f ? time / length : 0f; }
-			set { time = value * length; }
-		}
 	}
 
 	public class Animation : Behaviour, IEnumerable
 	{
-		public bool playAutomatically = true;
-		public WrapMode wrapMode;
-		private AnimationClip _clip;
 		private List<AnimationState> _states = new List<AnimationState>();
 		private bool _woken;
 
-		public AnimationClip clip { get { return _clip; } set { _clip = value; } }
+		public AnimationClip clip { get; set; }
 
 		public AnimationState this[string name]
 		{
 			get { return _states.Find(s => s.name == name); }
 		}
 
-		public bool isPlaying { get { return _states.Exists(s => s.enabled); } }
-
 		public void AddClip(AnimationClip clip, string newName)
 		{
 			_states.RemoveAll(s => s.name == newName);
 			_states.Add(new AnimationState { name = newName, clip = clip, wrapMode = clip.wrapMode });
-		}
-
-		public AnimationClip GetClip(string name)
-		{
-			AnimationState s = this[name];
-			return s == null ? null : s.clip;
 		}
 
 		public bool IsPlaying(string name)
@@ -78,14 +61,12 @@ namespace UnityEngine
 			return s != null && s.enabled;
 		}
 
-		public bool Play() { return Play(PlayMode.StopSameLayer); }
-
-		public bool Play(PlayMode mode)
+		public bool Play()
 		{
-			if (_clip == null) return false;
-			AnimationState s = _states.Find(x => x.clip == _clip);
-			if (s == null) AddClip(_clip, _clip.name);
-			return Play(s == null ? _clip.name : s.name, mode);
+			if (clip == null) return false;
+			AnimationState s = _states.Find(x => x.clip == clip);
+			if (s == null) AddClip(clip, clip.name);
+			return Play(s == null ? clip.name : s.name);
 		}
 
 		public bool Play(string animation, PlayMode mode = PlayMode.StopSameLayer)
@@ -100,20 +81,10 @@ namespace UnityEngine
 			foreach (AnimationState o in _states)
 				if (o != s) StopState(o);
 			s.enabled = true;
-			s.weight = 1f;
 			return true;
 		}
 
-		public bool Play(string animation, AnimationPlayMode mode)
-		{
-			if (mode == AnimationPlayMode.Stop) return Play(animation);
-			Wake();
-			AnimationState s = this[animation];
-			if (s == null) return false;
-			s.enabled = true;
-			s.weight = 1f;
-			return true;
-		}
+		public bool Play(string animation, AnimationPlayMode mode) { return Play(animation); }
 
 		// No blending here: the clip takes over at once, keeping its time when already playing.
 		public void CrossFade(string animation, float fadeLength = 0.3f, PlayMode mode = PlayMode.StopSameLayer)
@@ -163,7 +134,7 @@ namespace UnityEngine
 		{
 			if (_woken) return;
 			_woken = true;
-			if (playAutomatically && _clip != null) Play();
+			if (clip != null) Play();
 		}
 
 		internal override void AfterClone()
@@ -177,7 +148,7 @@ namespace UnityEngine
 
 		internal static void AdvanceAll(float deltaTime)
 		{
-			foreach (GameObject go in new List<GameObject>(EngineHost.LiveObjects()))
+			foreach (GameObject go in EngineHost.Live())
 			{
 				Animation a = go == null ? null : go.GetComponent<Animation>();
 				if (a == null) continue;
@@ -200,13 +171,12 @@ namespace UnityEngine
 		{
 			if (dt == 0f) return;
 			float len = s.length, a = s.time, b = a + dt;
-			WrapMode w = s.wrapMode == WrapMode.Default ? wrapMode : s.wrapMode;
-			bool loop = (w == WrapMode.Loop || w == WrapMode.PingPong) && len > 0f;
+			bool loop = s.wrapMode == WrapMode.Loop && len > 0f;
 			bool end = false;
 			if (!loop && (b >= len || b <= 0f))
 			{
 				b = Mathf.Clamp(b, 0f, len);
-				end = w != WrapMode.ClampForever;
+				end = s.wrapMode != WrapMode.ClampForever;
 			}
 			s.time = b;
 			List<AnimationEvent> evs = new List<AnimationEvent>(s.clip.events);

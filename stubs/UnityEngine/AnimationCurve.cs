@@ -1,5 +1,5 @@
 // Stand-in for the engine's AnimationCurve and Keyframe; not the real engine.
-// Evaluates a Hermite spline through the keys and holds the end values outside them.
+// Eases between the keys with flat tangents and holds the end values outside them.
 using System;
 
 namespace UnityEngine
@@ -7,36 +7,24 @@ namespace UnityEngine
 	[Serializable]
 	public struct Keyframe
 	{
-		public float time, value, inTangent, outTangent;
+		public float time, value;
 
-		public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
-
-		public Keyframe(float time, float value, float inTangent, float outTangent)
+		public Keyframe(float time, float value)
 		{
 			this.time = time;
 			this.value = value;
-			this.inTangent = inTangent;
-			this.outTangent = outTangent;
 		}
 	}
 
 	[Serializable]
 	public class AnimationCurve
 	{
-		private Keyframe[] _keys = new Keyframe[0];
+		private Keyframe[] _keys;
 
-		public AnimationCurve() { }
-
-		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-
-		public Keyframe[] keys
+		public AnimationCurve(params Keyframe[] keys)
 		{
-			get { return (Keyframe[])_keys.Clone(); }
-			set
-			{
-				_keys = (Keyframe[])value.Clone();
-				Array.Sort(_keys, (x, y) => x.time.CompareTo(y.time));
-			}
+			_keys = (Keyframe[])keys.Clone();
+			Array.Sort(_keys, (x, y) => x.time.CompareTo(y.time));
 		}
 
 		public float Evaluate(float time)
@@ -51,8 +39,7 @@ namespace UnityEngine
 			float dt = k1.time - k0.time;
 			if (dt <= 0f) return k1.value;
 			float s = (time - k0.time) / dt, s2 = s * s, s3 = s2 * s;
-			return (2f * s3 - 3f * s2 + 1f) * k0.value + (s3 - 2f * s2 + s) * dt * k0.outTangent
-				+ (-2f * s3 + 3f * s2) * k1.value + (s3 - s2) * dt * k1.inTangent;
+			return (2f * s3 - 3f * s2 + 1f) * k0.value + (-2f * s3 + 3f * s2) * k1.value;
 		}
 	}
 }

@@ -4,9 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Texture : Object { }
-
-	public class Texture2D : Texture { }
+	public class Texture2D : Object { }
 
 	public class TextAsset : Object
 	{
@@ -23,17 +21,12 @@ namespace UnityEngine
 		private Dictionary<string, Vector2> _offsets = new Dictionary<string, Vector2>();
 		private Dictionary<string, Vector2> _scales = new Dictionary<string, Vector2>();
 
-		public Color color { get; set; }
-		public Texture mainTexture { get; set; }
-
 		// The shader source is not compiled here.
 		public Material(string contents) { }
 
 		public Material(Material source)
 		{
 			name = source.name;
-			color = source.color;
-			mainTexture = source.mainTexture;
 			_offsets = new Dictionary<string, Vector2>(source._offsets);
 			_scales = new Dictionary<string, Vector2>(source._scales);
 		}
@@ -56,56 +49,33 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		private Material[] _shared = new Material[0];
-		private Material[] _own = new Material[0];
-
-		public bool enabled { get; set; } = true;
+		private Material _shared, _own;
 
 		// Nothing is drawn, so no camera ever sees a renderer.
 		public bool isVisible { get { return false; } }
 
 		public Material sharedMaterial
 		{
-			get { return _shared.Length > 0 ? _shared[0] : null; }
-			set { sharedMaterials = new Material[] { value }; }
+			get { return _shared; }
+			set { _shared = value; _own = null; }
 		}
 
-		public Material[] sharedMaterials
-		{
-			get { return (Material[])_shared.Clone(); }
-			set
-			{
-				_shared = (Material[])value.Clone();
-				_own = new Material[_shared.Length];
-			}
-		}
-
-		// The renderer's own copy of each material is made on the first read after it is set.
+		// The renderer's own copy of the material is made on the first read after it is set.
 		public Material material
-		{
-			get { return _shared.Length > 0 ? materials[0] : null; }
-			set { sharedMaterial = value; }
-		}
-
-		public Material[] materials
 		{
 			get
 			{
-				for (int i = 0; i < _shared.Length; i++)
-				{
-					if (_own[i] != null || _shared[i] == null) continue;
-					if (_shared[i].owner == this) _own[i] = _shared[i];
-					else _own[i] = new Material(_shared[i]) { name = _shared[i].name + " (Instance)", owner = this };
-				}
-				return (Material[])_own.Clone();
+				if (_own == null && _shared != null)
+					_own = _shared.owner == this ? _shared : new Material(_shared) { name = _shared.name + " (Instance)", owner = this };
+				return _own;
 			}
-			set { sharedMaterials = value; }
+			set { sharedMaterial = value; }
 		}
 
 		internal override void AfterClone()
 		{
 			base.AfterClone();
-			_own = new Material[_shared.Length];
+			_own = null;
 		}
 	}
 
@@ -124,16 +94,13 @@ namespace UnityEngine
 
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
-		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
 		public bool playOnAwake { get; set; } = true;
 		public bool ignoreListenerVolume { get; set; }
-		public bool mute { get; set; }
 		public bool isPlaying { get { return _playing; } }
 
 		public void Play() { _playing = true; }
 		public void Stop() { _playing = false; }
-		public void Pause() { _playing = false; }
 
 		// A one-shot plays over the source's clip and leaves its state alone.
 		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
@@ -166,12 +133,8 @@ namespace UnityEngine
 		{
 			get
 			{
-				foreach (GameObject go in EngineHost.LiveObjects())
-				{
-					if (go == null || !go.active || !go.CompareTag("MainCamera")) continue;
-					Camera c = go.GetComponent<Camera>();
-					if (c != null && c.enabled) return c;
-				}
+				foreach (Camera c in EngineHost.Find(typeof(Camera), false))
+					if (c.enabled && c.gameObject.CompareTag("MainCamera")) return c;
 				return null;
 			}
 		}

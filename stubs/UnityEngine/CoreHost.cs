@@ -8,34 +8,29 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 
 namespace UnityEngine {
-	public class YieldInstruction { }
-	public sealed class WaitForSeconds : YieldInstruction {
+	public sealed class WaitForSeconds {
 		internal readonly float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class Coroutine : YieldInstruction {
+	public sealed class Coroutine {
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
 		internal string methodName;
 		internal bool done;
-		internal int kind, readyFrame, readyFixed;
+		internal int readyFrame;
 		internal double resumeAt;
-		internal Coroutine waiter;
 		internal Coroutine() { }
 	}
 
 	public static class EngineHost {
-		const int Running = 0, NextFrame = 1, Fixed = 2, EndOfFrame = 3, Waiting = 4;
 		const BindingFlags InstanceAll = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 		internal static readonly List<GameObject> objects = new List<GameObject>();
-		internal static readonly List<KeyValuePair<Object, double>> pendingDestroys = new List<KeyValuePair<Object, double>>();
+		internal static readonly List<GameObject> pendingDestroys = new List<GameObject>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal static System.Random random = new System.Random(0);
 		internal static double scaledClock, realClock;
 		static double fixedAcc;
-		static int frame, fixedCount;
+		static int frame;
 		static bool loading, quitSent;
 
 		public static bool quitRequested { get; internal set; }
@@ -97,23 +92,20 @@ namespace UnityEngine {
 			StartPass();
 			while (Time._timeScale > 0f && fixedAcc >= Time.fixedDeltaTime - 1e-7) {
 				fixedAcc -= Time.fixedDeltaTime;
-				fixedCount++;
 				Time.inFixedStep = true;
 				Each("FixedUpdate");
 				Guard(Physics.Step);
-				Resume(Fixed);
 				Time.inFixedStep = false;
 			}
 			StartPass();
 			Each("Update");
-			Resume(NextFrame);
+			Resume();
 			Guard(() => Animation.AdvanceAll(dt));
 			Each("LateUpdate");
-			Resume(EndOfFrame);
-			for (int i = 0; i < pendingDestroys.Count;) {
-				KeyValuePair<Object, double> p = pendingDestroys[i];
-				if (p.Value <= scaledClock + 1e-6) { pendingDestroys.RemoveAt(i); DestroyNow(p.Key); }
-				else i++;
+			while (pendingDestroys.Count > 0) {
+				GameObject g = pendingDestroys[0];
+				pendingDestroys.RemoveAt(0);
+				DestroyNow(g);
 			}
 			Input.ClearFrame();
 			if (quitRequested && !quitSent) {
@@ -127,15 +119,14 @@ namespace UnityEngine {
 		static void Cleanup() {
 			objects.RemoveAll(g => g.destroyed);
 			coroutines.RemoveAll(c => c.done);
-			pendingDestroys.RemoveAll(p => p.Key.destroyed);
+			pendingDestroys.RemoveAll(g => g.destroyed);
 		}
 
 		static void Guard(Action a) { try { a(); } catch (Exception e) { LogException(e); } }
 		static void LogException(Exception e) { Debug.LogError(e.ToString()); }
 
 		// Scene objects, not destroyed, not prefab assets, in creation order.
-		internal static IEnumerable<GameObject> LiveObjects() { return Live(); }
-		static List<GameObject> Live() { return objects.FindAll(g => !g.destroyed && !g.isAsset); }
+		internal static List<GameObject> Live() { return objects.FindAll(g => !g.destroyed && !g.isAsset); }
 
 		internal static List<GameObject> Tree(GameObject root) {
 			var list = new List<GameObject> { root };
@@ -157,7 +148,7 @@ namespace UnityEngine {
 
 		static bool Runs(MonoBehaviour b) {
 			GameObject g = b._go;
-			return !loading && !b.destroyed && !b.dying && b._enabled && !g.destroyed && !g.dying && !g.isAsset && g._active;
+			return !loading && !b.destroyed && b._enabled && !g.destroyed && !g.dying && !g.isAsset && g._active;
 		}
 
 		// Sends Awake (first time), OnEnable and OnDisable as the objects' states now ask.
@@ -201,30 +192,17 @@ namespace UnityEngine {
 
 		// Destruction
 
-		internal static void DestroyNow(Object o) {
-			if (ReferenceEquals(o, null) || o.destroyed || o.dying) return;
-			if (o is Transform) { Debug.LogError("Can't destroy Transform component of '" + o.name + "'."); return; }
-			o.dying = true;
-			GameObject g = o as GameObject;
-			if (g != null) {
-				List<MonoBehaviour> bs = Behaviours(new List<GameObject> { g }, null);
-				foreach (MonoBehaviour b in bs) if (b.onEnabled) { b.onEnabled = false; Message(b, "OnDisable", null); }
-				foreach (MonoBehaviour b in bs) if (b.awoken) Message(b, "OnDestroy", null);
-				foreach (Transform child in g.transform.children.ToArray()) DestroyNow(child._go);
-				g.transform.SetParentRaw(null);
-				foreach (Component c in g.components) c.destroyed = true;
-				foreach (MonoBehaviour b in bs) StopCoroutines(b, null);
-			} else if (o is Component) {
-				Component c = (Component)o;
-				MonoBehaviour b = c as MonoBehaviour;
-				if (b != null) {
-					if (b.onEnabled) { b.onEnabled = false; Message(b, "OnDisable", null); }
-					if (b.awoken) Message(b, "OnDestroy", null);
-					StopCoroutines(b, null);
-				}
-				c._go.components.Remove(c);
-			}
-			o.destroyed = true;
+		internal static void DestroyNow(GameObject g) {
+			if (ReferenceEquals(g, null) || g.destroyed || g.dying) return;
+			g.dying = true;
+			List<MonoBehaviour> bs = Behaviours(new List<GameObject> { g }, null);
+			foreach (MonoBehaviour b in bs) if (b.onEnabled) { b.onEnabled = false; Message(b, "OnDisable", null); }
+			foreach (MonoBehaviour b in bs) if (b.awoken) Message(b, "OnDestroy", null);
+			foreach (Transform child in g.transform.children.ToArray()) DestroyNow(child._go);
+			g.transform.SetParentRaw(null);
+			foreach (Component c in g.components) c.destroyed = true;
+			foreach (MonoBehaviour b in bs) StopCoroutines(b, null);
+			g.destroyed = true;
 		}
 
 		// Messages
@@ -267,7 +245,7 @@ namespace UnityEngine {
 			return true;
 		}
 
-		static bool Message(MonoBehaviour b, string name, object value) {
+		internal static bool Message(MonoBehaviour b, string name, object value) {
 			object r;
 			if (!TryInvoke(b, name, value, out r)) return false;
 			if (r is IEnumerator && Runs(b)) StartCoroutine(b, (IEnumerator)r, name);
@@ -288,7 +266,6 @@ namespace UnityEngine {
 		// Coroutines
 
 		internal static Coroutine StartCoroutine(MonoBehaviour b, IEnumerator routine, string methodName) {
-			if (routine == null) return null;
 			GameObject g = b._go;
 			if (b.destroyed || g.destroyed || g.isAsset || !g._active) {
 				Debug.LogError("Coroutine couldn't be started because the game object '" + g.name + "' is inactive!");
@@ -309,37 +286,19 @@ namespace UnityEngine {
 			bool more;
 			try { more = c.routine.MoveNext(); }
 			catch (Exception e) { LogException(e); more = false; }
+			if (!more) c.done = true;
 			if (c.done) return;
-			if (!more) {
-				c.done = true;
-				Coroutine w = c.waiter;
-				if (w != null && !w.done && w.kind == Waiting) {
-					w.kind = NextFrame;
-					w.resumeAt = 0;
-					w.readyFrame = frame;
-					if (Runs(w.owner)) { w.kind = Running; Step(w); }
-				}
-				return;
-			}
 			object y = c.routine.Current;
-			c.kind = NextFrame;
 			c.readyFrame = frame + 1;
-			c.resumeAt = 0;
-			if (y is WaitForSeconds) c.resumeAt = scaledClock + ((WaitForSeconds)y).seconds;
-			else if (y is WaitForFixedUpdate) { c.kind = Fixed; c.readyFixed = fixedCount + 1; }
-			else if (y is WaitForEndOfFrame) c.kind = EndOfFrame;
-			else if (y is Coroutine && !((Coroutine)y).done) { c.kind = Waiting; ((Coroutine)y).waiter = c; }
+			c.resumeAt = y is WaitForSeconds ? scaledClock + ((WaitForSeconds)y).seconds : 0;
 		}
 
-		static void Resume(int kind) {
+		static void Resume() {
 			foreach (Coroutine c in coroutines.ToArray()) {
-				if (c.done || c.kind != kind) continue;
+				if (c.done) continue;
 				GameObject g = c.owner._go;
 				if (c.owner.destroyed || g.destroyed || !g._active) { c.done = true; continue; }
-				if (!Runs(c.owner)) continue;
-				if (kind == NextFrame && (frame < c.readyFrame || scaledClock < c.resumeAt - 1e-6)) continue;
-				if (kind == Fixed && fixedCount < c.readyFixed) continue;
-				c.kind = Running;
+				if (!Runs(c.owner) || frame < c.readyFrame || scaledClock < c.resumeAt - 1e-6) continue;
 				Step(c);
 			}
 			coroutines.RemoveAll(c => c.done);
@@ -347,21 +306,19 @@ namespace UnityEngine {
 
 		// Instantiate
 
-		internal static Object Clone(Object original, bool place, Vector3 position, Quaternion rotation) {
-			if (original == null) { Debug.LogError("The object you want to instantiate is null."); return null; }
-			GameObject src = original as GameObject ?? (original is Component ? ((Component)original)._go : null);
-			if (src == null) { Object o = original.ShallowCopy(); o._name = original.name + "(Clone)"; return o; }
+		internal static GameObject Clone(GameObject src) {
+			if (src == null) { Debug.LogError("The object you want to instantiate is null."); return null; }
 			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			var pairs = new List<KeyValuePair<Component, Component>>();
 			var tree = new List<GameObject>();
 			GameObject copy = CopyObject(src, null, map, pairs, tree);
 			copy._name = src._name + "(Clone)";
-			copy.transform.localPosition = place ? position : src.transform.position;
-			copy.transform.localRotation = place ? rotation : src.transform.rotation;
+			copy.transform.localPosition = src.transform.position;
+			copy.transform.localRotation = src.transform.rotation;
 			foreach (KeyValuePair<Component, Component> p in pairs) CopyFields(p.Key, p.Value, p.Key.GetType(), map);
 			foreach (GameObject g in tree) foreach (Component c in g.components) c.AfterClone();
 			Refresh(tree);
-			return (Object)map[original];
+			return copy;
 		}
 
 		static GameObject CopyObject(GameObject o, Transform parent, Dictionary<object, object> map, List<KeyValuePair<Component, Component>> pairs, List<GameObject> tree) {

@@ -10,7 +10,7 @@ namespace UnityEngine {
 
 	public class Object {
 		internal string _name;
-		internal bool destroyed, dying;
+		internal bool destroyed;
 
 		public string name {
 			get { Component c = this as Component; return c != null && c._go != null ? c._go._name : _name; }
@@ -25,23 +25,17 @@ namespace UnityEngine {
 		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
-		public static Object Instantiate(Object original) { return EngineHost.Clone(original, false, default(Vector3), default(Quaternion)); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return EngineHost.Clone(original, true, position, rotation); }
-		public static void Destroy(Object obj) { Destroy(obj, 0f); }
-		public static void Destroy(Object obj, float t) { if (!IsNull(obj)) EngineHost.pendingDestroys.Add(new KeyValuePair<Object, double>(obj, EngineHost.scaledClock + t)); }
-		public static void DestroyImmediate(Object obj) { EngineHost.DestroyNow(obj); }
-		public static void DontDestroyOnLoad(Object target) {
-			GameObject g = target as GameObject ?? (target is Component ? ((Component)target)._go : null);
-			if (g != null) g.keep = true;
-		}
+		public static Object Instantiate(GameObject original) { return EngineHost.Clone(original); }
+		public static void Destroy(GameObject obj) { if (!IsNull(obj)) EngineHost.pendingDestroys.Add(obj); }
+		public static void DestroyImmediate(GameObject obj) { EngineHost.DestroyNow(obj); }
+		public static void DontDestroyOnLoad(GameObject target) { target.keep = true; }
 		public static Object FindObjectOfType(Type type) { Object[] all = EngineHost.Find(type, true); return all.Length > 0 ? all[0] : null; }
 		public static Object[] FindObjectsOfType(Type type) { return EngineHost.Find(type, false); }
-		internal Object ShallowCopy() { return (Object)MemberwiseClone(); }
 	}
 
 	public sealed class GameObject : Object {
 		internal string _tag = "Untagged";
-		internal bool _active = true, isAsset, keep;
+		internal bool _active = true, isAsset, keep, dying;
 		internal readonly List<Component> components = new List<Component>();
 		readonly Transform _transform;
 
@@ -96,12 +90,8 @@ namespace UnityEngine {
 
 		// Depth first, self included; only active objects' components count.
 		public T GetComponentInChildren<T>() where T : Component {
-			foreach (GameObject g in EngineHost.Tree(this)) {
-				if (!g._active) continue;
-				T c = g.GetComponent<T>();
-				if (c != null) return c;
-			}
-			return null;
+			T[] all = GetComponentsInChildren<T>();
+			return all.Length > 0 ? all[0] : null;
 		}
 		public T[] GetComponentsInChildren<T>() where T : Component {
 			var list = new List<T>();
@@ -113,7 +103,6 @@ namespace UnityEngine {
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { EngineHost.Send(this, methodName, value, options); }
 		public void SendMessage(string methodName, SendMessageOptions options) { EngineHost.Send(this, methodName, null, options); }
 
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
@@ -126,25 +115,16 @@ namespace UnityEngine {
 		internal GameObject _go;
 		public GameObject gameObject { get { return _go; } }
 		public Transform transform { get { return _go.transform; } }
-		public string tag { get { return _go.tag; } set { _go.tag = value; } }
-		public bool CompareTag(string tag) { return _go.CompareTag(tag); }
 
-		public Component GetComponent(Type type) { return _go.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return _go.GetComponent<T>(); }
-		public T[] GetComponents<T>() where T : Component { return _go.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() where T : Component { return _go.GetComponentInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>() where T : Component { return _go.GetComponentsInChildren<T>(); }
 
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { _go.SendMessage(methodName, value, options); }
 		public void SendMessage(string methodName, SendMessageOptions options) { _go.SendMessage(methodName, null, options); }
 
-		public Renderer renderer { get { return _go.renderer; } }
+		public Renderer renderer { get { return _go.GetComponent<Renderer>(); } }
 		public Collider collider { get { return _go.collider; } }
-		public Animation animation { get { return _go.animation; } }
-		public AudioSource audio { get { return _go.audio; } }
 		public Camera camera { get { return _go.camera; } }
-		public Rigidbody rigidbody { get { return _go.rigidbody; } }
-		public ParticleSystem particleSystem { get { return _go.particleSystem; } }
 
 		// Called on every component of a fresh Instantiate copy, after its fields are copied.
 		internal virtual void AfterClone() { }
@@ -161,14 +141,12 @@ namespace UnityEngine {
 	public class MonoBehaviour : Behaviour {
 		internal bool awoken, onEnabled, started;
 
-		public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartCoroutine(this, routine, null); }
 		public Coroutine StartCoroutine(string methodName) {
 			object r;
 			if (!EngineHost.TryInvoke(this, methodName, null, out r)) Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
 			return r is IEnumerator ? EngineHost.StartCoroutine(this, (IEnumerator)r, methodName) : null;
 		}
 		public void StopCoroutine(string methodName) { EngineHost.StopCoroutines(this, methodName); }
-		public void StopAllCoroutines() { EngineHost.StopCoroutines(this, null); }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]

@@ -21,8 +21,7 @@ namespace UnityEngine {
 				SetParentRaw(value);
 				position = p;
 				rotation = r;
-				Vector3 ps = _parent != null ? _parent.lossyScale : Vector3.one;
-				localScale = new Vector3(Div(s.x, ps.x), Div(s.y, ps.y), Div(s.z, ps.z));
+				localScale = Div(s, _parent != null ? _parent.lossyScale : Vector3.one);
 			}
 		}
 
@@ -32,7 +31,10 @@ namespace UnityEngine {
 			if (p != null) p.children.Add(this);
 		}
 
-		static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
+		// a / b by components, 0 where b is 0.
+		static Vector3 Div(Vector3 a, Vector3 b) {
+			return new Vector3(b.x == 0f ? 0f : a.x / b.x, b.y == 0f ? 0f : a.y / b.y, b.z == 0f ? 0f : a.z / b.z);
+		}
 
 		internal Vector3 lossyScale { get { return _parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale); } }
 
@@ -44,8 +46,6 @@ namespace UnityEngine {
 			get { return _parent == null ? localRotation : _parent.rotation * localRotation; }
 			set { localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
@@ -55,7 +55,7 @@ namespace UnityEngine {
 		public Transform GetChild(int index) { return children[index]; }
 
 		// A direct child by name, or a path "a/b" through children.
-		public Transform Find(string name) {
+		public Transform FindChild(string name) {
 			Transform t = this;
 			foreach (string part in name.Split('/')) {
 				Transform next = null;
@@ -65,15 +65,9 @@ namespace UnityEngine {
 			}
 			return t;
 		}
-		public Transform FindChild(string name) { return Find(name); }
 
 		public void Translate(Vector3 translation, Space relativeTo = Space.Self) {
 			position += relativeTo == Space.World ? translation : TransformDirection(translation);
-		}
-		public void Rotate(Vector3 eulerAngles, Space relativeTo = Space.Self) {
-			Quaternion q = Quaternion.Euler(eulerAngles);
-			if (relativeTo == Space.Self) localRotation = localRotation * q;
-			else rotation = q * rotation;
 		}
 		public void RotateAroundLocal(Vector3 axis, float angle) {
 			localRotation = localRotation * Quaternion.AngleAxis(angle * Mathf.Rad2Deg, axis);
@@ -85,8 +79,7 @@ namespace UnityEngine {
 		}
 		public Vector3 InverseTransformPoint(Vector3 position) {
 			Vector3 p = (_parent == null ? position : _parent.InverseTransformPoint(position)) - localPosition;
-			p = Quaternion.Inverse(localRotation) * p;
-			return new Vector3(Div(p.x, localScale.x), Div(p.y, localScale.y), Div(p.z, localScale.z));
+			return Div(Quaternion.Inverse(localRotation) * p, localScale);
 		}
 		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
 

@@ -1,4 +1,4 @@
-// Stand-in for the engine's Mathf and Random (not the real engine): plain maths written for this port.
+// Stand-in for the engine's Mathf and Random (not the real engine): plain maths.
 using System;
 
 namespace UnityEngine {
@@ -29,19 +29,14 @@ namespace UnityEngine {
 			return Abs(target - current) <= maxDelta ? target : current + Math.Sign(target - current) * maxDelta;
 		}
 
+		// Critically damped spring towards target over this frame; never overshoots it.
 		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime) {
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime);
-		}
-
-		// Critically damped spring towards target; never overshoots it.
-		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime) {
+			float deltaTime = Time.deltaTime;
 			if (deltaTime <= 0f) return current;
 			smoothTime = Max(0.0001f, smoothTime);
 			float omega = 2f / smoothTime, x = omega * deltaTime;
 			float exp = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
-			float maxChange = maxSpeed * smoothTime;
-			float change = Clamp(current - target, -maxChange, maxChange);
-			float goal = current - change;
+			float change = current - target, goal = current - change;
 			float temp = (currentVelocity + omega * change) * deltaTime;
 			currentVelocity = (currentVelocity - omega * temp) * exp;
 			float output = goal + (change + temp) * exp;

@@ -1,4 +1,4 @@
-// Stand-in for the engine's Quaternion (not the real engine): plain maths written for this port.
+// Stand-in for the engine's Quaternion (not the real engine): plain maths.
 // Angles in degrees; Euler angles apply z, then x, then y, as the engine does.
 using System;
 
@@ -127,9 +127,7 @@ namespace UnityEngine {
 			return point + rotation.w * t + Vector3.Cross(u, t);
 		}
 
-		public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 0.999999f; }
-		public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
-		public override bool Equals(object other) { return other is Quaternion && this == (Quaternion)other; }
+		public override bool Equals(object other) { return other is Quaternion && Dot(this, (Quaternion)other) > 0.999999f; }
 		public override int GetHashCode() { return HashCode.Combine(x, y, z, w); }
 		public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w); }
 	}

@@ -1,7 +1,5 @@
 // Stand-in for the engine's Physics, RaycastHit and LayerMask (not the real engine): ray and line tests
-// against box colliders and trigger-enter messages, written for this port; nothing moves by physics.
-using System;
-using System.Collections;
+// against box colliders and trigger-enter messages; nothing moves by physics.
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 
@@ -15,42 +13,36 @@ namespace UnityEngine {
 
 	public struct RaycastHit {
 		public Vector3 point;
-		public Vector3 normal;
 		public float distance;
 		public Collider collider;
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 
 	public static class Physics {
-		public const int DefaultRaycastLayers = ~4;
-
 		// Enabled colliders of active live objects.
 		static List<Collider> LiveColliders() {
 			List<Collider> list = new List<Collider>();
-			foreach (GameObject go in EngineHost.LiveObjects()) {
-				if (!go.active) continue;
-				foreach (Collider c in go.GetComponents<Collider>())
-					if (c.enabled) list.Add(c);
-			}
+			foreach (Collider c in EngineHost.Find(typeof(Collider), false))
+				if (c.enabled) list.Add(c);
 			return list;
 		}
 
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) {
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask) {
 			hitInfo = new RaycastHit();
 			Vector3 dir = direction.normalized;
 			if (dir.sqrMagnitude == 0f) return false;
 			bool found = false;
 			foreach (Collider c in LiveColliders()) {
 				if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
-				float t; Vector3 n;
-				if (!c.Raycast(origin, dir, out t, out n) || t > distance || (found && t >= hitInfo.distance)) continue;
+				float t;
+				if (!c.Raycast(origin, dir, out t) || t > distance || (found && t >= hitInfo.distance)) continue;
 				found = true;
-				hitInfo.collider = c; hitInfo.distance = t; hitInfo.normal = n; hitInfo.point = origin + dir * t;
+				hitInfo.collider = c; hitInfo.distance = t; hitInfo.point = origin + dir * t;
 			}
 			return found;
 		}
 
-		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers) {
+		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask) {
 			Vector3 d = end - start;
 			return Raycast(start, d, out hitInfo, d.magnitude, layerMask);
 		}
@@ -100,11 +92,8 @@ namespace UnityEngine {
 		// Only enabled behaviours of an active object get it.
 		static void Send(GameObject go, Collider other) {
 			if (go == null || !go.active) return;
-			foreach (MonoBehaviour b in go.GetComponents<MonoBehaviour>()) {
-				object r;
-				if (b != null && b.enabled && go.active && EngineHost.TryInvoke(b, "OnTriggerEnter", other, out r) && r is IEnumerator)
-					b.StartCoroutine((IEnumerator)r);
-			}
+			foreach (MonoBehaviour b in go.GetComponents<MonoBehaviour>())
+				if (b != null && b.enabled && go.active) EngineHost.Message(b, "OnTriggerEnter", other);
 		}
 
 		sealed class PairComparer : IEqualityComparer<(Collider, Collider)> {

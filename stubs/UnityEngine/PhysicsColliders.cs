@@ -1,9 +1,8 @@
 // Stand-in for the engine's colliders, Rigidbody and PhysicMaterial (not the real engine): box shapes
-// for ray and overlap tests written for this port; nothing is simulated.
+// for ray and overlap tests; nothing is simulated.
 
 namespace UnityEngine {
 	public class PhysicMaterial : Object {
-		public PhysicMaterial() { }
 		public PhysicMaterial(string name) { this.name = name; }
 	}
 
@@ -44,9 +43,7 @@ namespace UnityEngine {
 			}
 		}
 
-		internal virtual bool Raycast(Vector3 origin, Vector3 direction, out float distance, out Vector3 normal) {
-			distance = 0f; normal = Vector3.zero; return false;
-		}
+		internal virtual bool Raycast(Vector3 origin, Vector3 direction, out float distance) { distance = 0f; return false; }
 		internal virtual bool WorldBox(out Vector3 c, Vector3[] axes) { c = Vector3.zero; return false; }
 	}
 
@@ -57,26 +54,23 @@ namespace UnityEngine {
 		static float At(Vector3 v, int i) { return i == 0 ? v.x : i == 1 ? v.y : v.z; }
 
 		// Slab test in the transform's local space, where the box is axis-aligned; rays from inside miss.
-		internal override bool Raycast(Vector3 origin, Vector3 direction, out float distance, out Vector3 normal) {
-			distance = 0f; normal = Vector3.zero;
+		internal override bool Raycast(Vector3 origin, Vector3 direction, out float distance) {
 			Transform tr = transform;
 			Vector3 o = tr.InverseTransformPoint(origin), d = tr.InverseTransformPoint(origin + direction) - o;
 			float enter = float.NegativeInfinity, exit = float.PositiveInfinity;
-			int axis = -1; float side = 0f;
+			distance = 0f;
 			for (int i = 0; i < 3; i++) {
 				float half = Mathf.Abs(At(size, i)) * 0.5f, lo = At(center, i) - half, hi = At(center, i) + half, oi = At(o, i), di = At(d, i);
 				if (Mathf.Abs(di) < 1e-12f) {
 					if (oi < lo || oi > hi) return false;
 					continue;
 				}
-				float t1 = (lo - oi) / di, t2 = (hi - oi) / di, s = -1f;
-				if (t1 > t2) { float k = t1; t1 = t2; t2 = k; s = 1f; }
-				if (t1 > enter) { enter = t1; axis = i; side = s; }
-				if (t2 < exit) exit = t2;
+				float t1 = (lo - oi) / di, t2 = (hi - oi) / di;
+				enter = Mathf.Max(enter, Mathf.Min(t1, t2));
+				exit = Mathf.Min(exit, Mathf.Max(t1, t2));
 			}
-			if (axis < 0 || enter > exit || enter < 0f) return false;
+			if (enter > exit || enter < 0f) return false;
 			distance = enter;
-			normal = (tr.rotation * new Vector3(axis == 0 ? side : 0f, axis == 1 ? side : 0f, axis == 2 ? side : 0f)).normalized;
 			return true;
 		}
 

@@ -7,18 +7,12 @@ namespace UnityEngine.SocialPlatforms
 {
 	public enum UserScope { Global = 0, FriendsOnly = 1 }
 	public enum TimeScope { Today = 0, Week = 1, AllTime = 2 }
-	public enum UserState { Online = 0, OnlineAndAway = 1, OnlineAndBusy = 2, Offline = 3, Playing = 4 }
+	public enum UserState { Playing }
 
 	public struct Range
 	{
 		public int from;
 		public int count;
-
-		public Range(int fromValue, int valueCount)
-		{
-			from = fromValue;
-			count = valueCount;
-		}
 	}
 
 	public interface IUserProfile
@@ -93,13 +87,7 @@ namespace UnityEngine
 {
 	public static class Social
 	{
-		private static ISocialPlatform _active;
-
-		public static ISocialPlatform Active
-		{
-			get { return _active ?? (_active = new DevicePlatform()); }
-			set { _active = value; }
-		}
+		public static ISocialPlatform Active { get; } = new DevicePlatform();
 
 		public static ILocalUser localUser { get { return Active.localUser; } }
 
