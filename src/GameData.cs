@@ -87,6 +87,7 @@ public class GameData : MonoBehaviour {
 		 _achievementData = new AchievementData();
 
 		LoadOptions();
+		controlSensivity = _controlSensivity;
 		Load();
 		
 		

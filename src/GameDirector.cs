@@ -96,18 +96,6 @@ public class GameDirector : MonoBehaviour {
 		
 		GameObjectPool.DespawnAllActiveChildren();
 		
-		if(gd.bonuses[1].owned > 0)
-		{
-			CoinManager.instance.onlyBonusCoin = true;
-			gd.bonuses[1].owned--;
-			if(gd.bonuses[1].owned < 0)
-				gd.bonuses[1].owned = 0;
-		}
-		else
-		{
-			CoinManager.instance.onlyBonusCoin = false;
-		}
-		
 		CoinManager.instance.Reset(((NewFruitsUpgrade)gd.upgrades[2]).GetProbability(), 5);
 		WorldDirector.instance.Reset(gd.tutorialDone == 0);
 		if (BackgroundDirector.instance != null)
@@ -144,6 +132,19 @@ public class GameDirector : MonoBehaviour {
 	
 	public void StartRunning()
 	{
+		GameData gd = GameData.instance;
+		if(gd.bonuses[1].owned > 0)
+		{
+			CoinManager.instance.onlyBonusCoin = true;
+			gd.bonuses[1].owned--;
+			if(gd.bonuses[1].owned < 0)
+				gd.bonuses[1].owned = 0;
+		}
+		else
+		{
+			CoinManager.instance.onlyBonusCoin = false;
+		}
+		
 		Reset();
 		UIManager.instance.inGameUIState.DisableNoiseEffect();
 		UIManager.instance.inGameUIState.yearsAndPlace.Hide();

@@ -160,4 +160,24 @@ public class DeathTests : GameTest {
 		Player.Click("MenuButton");
 		Assert.Equal(ui.mainMenuUIState, ui.currentState);
 	}
+
+	// Two bought Super medals bonuses: each run started uses one; the reset behind Try again uses none.
+	[Fact]
+	public void SuperMedals_OneBonusIsUsedPerRunStarted() {
+		GameData.instance.coins = 1000;
+		GameData.instance.tutorialDone = 1;
+		Player.Click("MessageOkButton");
+		Player.Click("PlayButton");
+		Player.Click("00001/Buy");
+		Player.Click("00001/Buy");
+		Player.Click("StartRunButton");
+		Assert.Equal(1, GameData.instance.bonuses[1].owned);
+		WaitUntil(() => ui.currentState == ui.reviveUIState);
+		Player.Click("ReviveNoButton");
+		Player.Click("TryAgainButton");
+		Assert.Equal(1, GameData.instance.bonuses[1].owned);
+		Player.Click("StartRunButton");
+		Assert.Equal(0, GameData.instance.bonuses[1].owned);
+		Assert.True(CoinManager.instance.onlyBonusCoin);
+	}
 }

@@ -55,4 +55,17 @@ public class ProgressTests : GameTest {
 		for (int i = 0; i < intKeys.Length; i++) Assert.Equal(intKeys[i] + "=" + (i + 1), intKeys[i] + "=" + PlayerPrefs.GetInt(intKeys[i]));
 		for (int i = 0; i < floatKeys.Length; i++) Assert.Equal((i + 1) / 4f, PlayerPrefs.GetFloat(floatKeys[i]));
 	}
+
+	// A saved control sensitivity, or the default without one, sets every character's swipe length at start.
+	[Fact]
+	public void SavedSensitivityReachesEveryCharacterAtStart() {
+		float min = GameData.instance.swipeMin, max = GameData.instance.swipeMax;
+		foreach (GameObject c in GameDirector.instance.characters)
+			Assert.Equal(min + (max - min) * 0.375f, c.GetComponent<SwipeDetector>().swipeLength, 4);
+		PlayerPrefs.SetFloat("controlSensivity", 0.8f);
+		PlayerPrefs.Save();
+		Start();
+		foreach (GameObject c in GameDirector.instance.characters)
+			Assert.Equal(min + (max - min) * 0.8f, c.GetComponent<SwipeDetector>().swipeLength, 4);
+	}
 }
