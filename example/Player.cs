@@ -118,6 +118,8 @@ public static class Player {
 		if (ui.confirmUI.gameObject.active) Describe(text, "confirm", ui.confirmUI.gameObject);
 		if (ui.fruitWidget.gameObject.active) Describe(text, "coins", ui.fruitWidget.gameObject);
 		if (ui.tutorialUI.gameObject.active) Describe(text, "tutorial", ui.tutorialUI.gameObject);
+		GameObject credits = ui.transform.parent.FindChild("Credits").gameObject;
+		if (credits.active) Describe(text, "credits", credits);
 		InGameUIState inGame = ui.inGameUIState;
 		foreach (GameObject overlay in new GameObject[] { inGame.fadeObject, inGame.noiseEffect, inGame.yearsAndPlace.gameObject })
 			if (overlay.active) Describe(text, "overlay", overlay);

@@ -316,8 +316,8 @@ public static partial class Scene {
 	// locked until the camera follows again; then back down the same way.
 	static void Branches(GameObject s) {
 		string[] names = { "terrainToBranchesIn", "beginJump", "terrainToBranchesOut", "beginCameraLookAt", "beginCameraFollow",
-			"branchesToTerrainIn", "branchesToTerrainOut", "beginCameraLookAt", "beginCameraFollow" };
-		float[] at = { 4f, 8f, 40f, 48f, 56f, 66f, 76f, 84f, 92f };
+			"branchesToTerrainIn", "beginJump", "branchesToTerrainOut", "beginCameraLookAt", "beginCameraFollow" };
+		float[] at = { 4f, 8f, 40f, 48f, 56f, 62f, 66f, 76f, 84f, 92f };
 		for (int i = 0; i < names.Length; i++) Trigger(names[i], s, at[i], -1f, 30f);
 		Coins(s, new[] { Line(1, 60f, 96f) });
 	}

@@ -57,6 +57,8 @@ public class SceneComponentTests : GameTest {
 		GameObject credits = play.transform.parent.FindChild("CreditsButton").GetComponent<UIButtonActivate>().target;
 		Player.Click("CreditsButton");
 		Assert.True(credits.active);
+		Assert.Contains("[credits] Credits", Player.ScreenText());
+		Assert.Contains("CreditsCloseButton", Player.ScreenText());
 		Player.Click("CreditsCloseButton");
 		Assert.False(credits.active);
 	}

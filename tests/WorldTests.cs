@@ -92,6 +92,12 @@ public class WorldTests : GameTest {
 		Assert.True(Vector3.Dot(cam.transform.forward, (runner.cameraTarget.position - cam.transform.position).normalized) > 0.999f);
 		Track.Until(() => !runner.inputLocked);
 		Assert.Equal(CameraManager.State.Game, cam.state);
+		// Back down the same way: locked and held again, cut to the next dummy, then following, unlocked.
+		Track.Until(() => runner.inputLocked);
+		Track.Until(() => cam.state == CameraManager.State.Holded);
+		Track.Until(() => cam.transform.position == dummy.position);
+		Track.Until(() => !runner.inputLocked);
+		Assert.Equal(CameraManager.State.Game, cam.state);
 
 		// The interactive segment's trigger bursts its particles as the runner passes it; the next
 		// one, just spawned, has its props sway one after the other.
