@@ -69,13 +69,8 @@ public class DeathTests : GameTest {
 	[Fact]
 	public void Revive_SecondChanceRevivesByItselfOnce() {
 		GameData.instance.coins = 500;
-		GameData.instance.tutorialDone = 1;
-		Player.Click("MessageOkButton");
-		Player.Click("PlayButton");
-		Player.Click("00000/Buy");
-		Player.Click("StartRunButton");
+		MainCharacterController c = RunTests.StartRun(false, "00000/Buy");
 		Assert.Equal(0, PlayerPrefs.GetInt("Bonus0"));
-		MainCharacterController c = GameDirector.instance.mainCharacterController;
 		WaitUntil(() => !c.isAlive);
 		Player.Wait(1.5f);
 		Assert.Equal(ui.inGameUIState, ui.currentState);
@@ -165,12 +160,7 @@ public class DeathTests : GameTest {
 	[Fact]
 	public void SuperMedals_OneBonusIsUsedPerRunStarted() {
 		GameData.instance.coins = 1000;
-		GameData.instance.tutorialDone = 1;
-		Player.Click("MessageOkButton");
-		Player.Click("PlayButton");
-		Player.Click("00001/Buy");
-		Player.Click("00001/Buy");
-		Player.Click("StartRunButton");
+		RunTests.StartRun(false, "00001/Buy", "00001/Buy");
 		Assert.Equal(1, GameData.instance.bonuses[1].owned);
 		WaitUntil(() => ui.currentState == ui.reviveUIState);
 		Player.Click("ReviveNoButton");

@@ -5,11 +5,13 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 public class RunTests : GameTest {
-	// The character, after the player starts a run from the main menu (tutorial done unless asked).
-	internal static MainCharacterController StartRun(bool tutorial = false) {
+	// The character, after the player starts a run from the main menu (tutorial done unless asked),
+	// having clicked the given buttons of the pre-game screen first.
+	internal static MainCharacterController StartRun(bool tutorial = false, params string[] preGame) {
 		if (!tutorial) GameData.instance.tutorialDone = 1;
 		Player.Click("MessageOkButton");
 		Player.Click("PlayButton");
+		foreach (string button in preGame) Player.Click(button);
 		Player.Click("StartRunButton");
 		return GameDirector.instance.mainCharacterController;
 	}
@@ -156,12 +158,7 @@ public class RunTests : GameTest {
 	[Fact]
 	public void SuperMedals_TheRunSpawnsOnlyBonusCoins() {
 		GameData.instance.coins = 300;
-		GameData.instance.tutorialDone = 1;
-		Player.Click("MessageOkButton");
-		Player.Click("PlayButton");
-		Player.Click("00001/Buy");
-		Player.Click("StartRunButton");
-		MainCharacterController c = GameDirector.instance.mainCharacterController;
+		MainCharacterController c = StartRun(false, "00001/Buy");
 		Player.Wait(1f);
 		Player.Key(KeyCode.RightArrow, 0.1f);
 		RunUntil(() => c.transform.position.z >= 80f);
