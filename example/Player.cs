@@ -53,7 +53,8 @@ public static class Player {
 		Wait(frameLength);
 	}
 
-	static void Touch(TouchPhase phase, Vector2 position, Vector2 delta) {
+	// One frame with finger 0 in the given phase at the given position.
+	public static void Touch(TouchPhase phase, Vector2 position, Vector2 delta) {
 		Touch touch = new Touch();
 		touch.fingerId = 0;
 		touch.phase = phase;

@@ -14,15 +14,13 @@ public static partial class Scene {
 		_hidden.Clear();
 		BuildManagers();
 
-		// The UI lives far from the track, so its colliders never meet the world's.
 		GameObject root = Make("UI Root", null, typeof(UIRoot), typeof(UIRatioResizerVerticalCut));
-		root.transform.position = new Vector3(0f, 5000f, 0f);
 		root.GetComponent<UIRatioResizerVerticalCut>().referenceRatio = new Vector2(480f, 800f);
 		Transform ui = root.transform;
 		Camera uiCamera = Make("UICamera", ui, typeof(Camera), typeof(UICamera)).camera;
 		uiCamera.orthographicSize = 400f;
-		// Parenting keeps the world position: the camera goes to the root, where the UI is seen from.
-		uiCamera.transform.localPosition = Vector3.zero;
+		// In front of the UI: a touch's ray starts at the camera, and a ray from inside a collider misses it.
+		uiCamera.transform.localPosition = new Vector3(0f, 0f, -10f);
 		// The character preview's viewport follows two markers of the menu.
 		UIViewport viewport = Make("PreviewCamera", ui, typeof(Camera), typeof(UIViewport)).GetComponent<UIViewport>();
 		viewport.sourceCamera = uiCamera;
@@ -135,7 +133,7 @@ public static partial class Scene {
 		post.distanceValue = Label(post.transform, "Distance", "");
 		post.scoreValue = Label(post.transform, "Score", "");
 		post.quoteLabel = Label(post.transform, "Quote", "");
-		post.quotesCount = 6;
+		post.quotesCount = 5;
 		Buttons(post.gameObject, null, "TryAgainButton", "TryAgainButtonPressed", "MenuButton", "MainMenuButtonPressed");
 
 		m.adsUIState = State<InterstitialAdsUIState>(ui, "InterstitialAds", null);
@@ -160,6 +158,9 @@ public static partial class Scene {
 
 		m.startingState = menu;
 		foreach (GameObject o in _hidden) o.SetActiveRecursively(false);
+		// The UI lives far from the track, so its colliders never meet the world's. It moves there
+		// once built, because an object parented to it keeps its world position.
+		root.transform.position = new Vector3(0f, 5000f, 0f);
 	}
 
 	static void BuildManagers() {

@@ -21,14 +21,14 @@ public class Coin : MonoBehaviour {
 	#region Mono Methods
 	 
 	/// <summary>
-	/// The particle system is stopped at start so that it plays only on collection.
+	/// The particle system is stopped on awake, before OnEnable needs it, so that it plays only on collection.
 	/// </summary>
-	void Start () {
+	void Awake () {
  		_ps = GetComponentInChildren<ParticleSystem>();
 		_ps.Stop();
 	}
 
-	void OnEnabled() {
+	void OnEnable() {
 		_attractByMagnite = false;
 		_target = null;
 		_magniteAttractionSpeed = 0f;
@@ -36,7 +36,7 @@ public class Coin : MonoBehaviour {
 		SetGfxActive(true);
 	}
 
-	void OnDisabled() {
+	void OnDisable() {
 		_ps.Clear();
 	}
 	
@@ -95,7 +95,7 @@ public class Coin : MonoBehaviour {
 	void SetGfxActive(bool flag) {
 		int maxElem = gfx.Length;
 		for (int i = 0; i < maxElem; i ++){
-			gfx[i].gameObject.SetActiveRecursively(false);
+			gfx[i].gameObject.SetActiveRecursively(flag);
 		}
 	}
 

@@ -68,10 +68,10 @@ public class InteractiveSegmentPlayAnimation : MonoBehaviour {
 
 	/// <summary>
 	/// With playOnEnable the sequence has already started on enable, so an interaction must not
-	/// start it again.
+	/// start it again. Once every entry has played, an interaction does nothing.
 	/// </summary>
 	public void InteractionDone (){
-		if(!playOnEnable)
+		if(!playOnEnable && _index < objectToPlayAnimation.Length)
 			BeginPlayAnimation ();
 	}
 	

@@ -214,5 +214,7 @@ public class JukeBoxComponent : MonoBehaviour {
 		}
 		
 		_jukebox.Clear();
+		_currentClip = null;
+		_fadeMode = FadeMode.NONE;
 	}
 }

@@ -217,8 +217,7 @@ public class MainCharacterPowerUpEffects : MonoBehaviour {
 			CoinManager.instance.denyBonusSpawining = true;
 			
 			_currentPowerUp = PowerUpTypes.DoublesCoins;
-			// Double coins has no upgrade term, so its duration is only the manager's base value.
-			_currentPowerUpTimer = _powerUpManager.doubleCoinsDuration;
+			_currentPowerUpTimer = _powerUpManager.doubleCoinsDuration + doubleMedalsUpgrade.currentDuration;
 			_mcController.coinValueMultiplier = 2;
 		}
 	}

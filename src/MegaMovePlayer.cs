@@ -30,11 +30,10 @@ public class MegaMovePlayer : MonoBehaviour
 	
 	void Start () 
 	{
-		// Only an inspector-assigned follow is switched to Distance mode here.
+		// The follow, from the inspector or this object, is switched to Distance mode here.
 		if(!follow)
 			follow = GetComponent<MegaShapeFollow>();
-		else
-			follow.mode = MegaFollowMode.Distance;
+		follow.mode = MegaFollowMode.Distance;
 		Reset();
 	}
 	

@@ -95,7 +95,7 @@ public class PostGameUIState : UIState
 		}
 
 		if(quotesCount > 0)
-			quoteLabel.text = Localization.instance.Get("quote_" + UnityEngine.Random.Range(1, quotesCount));
+			quoteLabel.text = Localization.instance.Get("quote_" + UnityEngine.Random.Range(1, quotesCount + 1));
 
 		// Saving is skipped when no GameData instance exists.
 		if(GameData.ThereIsAnActiveInstance())

@@ -123,6 +123,11 @@ public class SwipeDetector : MonoBehaviour {
 	
 	private void ManageBeginOrMovedTouchPhase(Touch touch, bool uiHit) {
 		
+		// A touch that begins over the UI keeps its own start too, for a drag that leaves the UI.
+		if (touch.phase == TouchPhase.Began) {
+			touchInfoArray[touch.fingerId].startPosition = touch.position;
+		}
+		
 		if (!uiHit) {
 			
 			if (touch.phase == TouchPhase.Began) {
@@ -184,6 +189,11 @@ public class SwipeDetector : MonoBehaviour {
 			}
 				
 			// Clearing completion on lift lets the next touch with this finger id swipe again.
+			touchInfoArray[touch.fingerId].swipeComplete = false;
+		}
+		
+		// A touch the system cancels never lifts, so its completion is cleared here.
+		if (touch.phase == TouchPhase.Canceled) {
 			touchInfoArray[touch.fingerId].swipeComplete = false;
 		}
 	}

@@ -124,6 +124,8 @@ public class UIManager : MonoBehaviour {
   private void OnApplicationPause(bool paused) {
     if (paused) {
       AnalyticsManager.instance.StopSession();
+    } else {
+      AnalyticsManager.instance.StartSession(PluginsIDManager.instance.flurryAppIDAndroid);
     }
   }
 

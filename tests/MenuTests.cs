@@ -28,6 +28,10 @@ public class MenuTests : GameTest {
 		Assert.Equal(SocialManager.SOCIAL_GOOGLE_PLAY, GameData.instance.social);
 		Assert.Equal(Localization.instance.Get("LicenseCheckFailed"), ui.messageUI.label.text);
 		Assert.True(ui.messageUI.gameObject.active);
+		// Once the clips are destroyed, no clip is current, so stopping finds nothing to stop.
+		Jukebox.DestroyAll();
+		Jukebox.Stop();
+		Assert.Null(Jukebox.currentClip);
 	}
 
 	[Fact]

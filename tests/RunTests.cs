@@ -67,6 +67,11 @@ public class RunTests : GameTest {
 		Player.Swipe("right");
 		Player.Wait(0.6f);
 		Assert.Equal(0f, c.transform.position.x, 1);
+		// A touch that begins on the pause button and leaves it by less than a swipe is no swipe.
+		Player.Touch(TouchPhase.Began, new Vector2(440f, 750f), Vector2.zero);
+		Player.Touch(TouchPhase.Moved, new Vector2(440f, 700f), new Vector2(0f, -50f));
+		Player.Touch(TouchPhase.Ended, new Vector2(440f, 700f), Vector2.zero);
+		Assert.Equal(0, c.jumps);
 		Player.Swipe("up");
 		Assert.True(c.jumping);
 		Player.Wait(1f);
@@ -106,6 +111,13 @@ public class RunTests : GameTest {
 		Assert.Contains(_collected, k => k.transform.position.y > 2.5f);
 		Assert.Equal(CollectedValue(), c.coins);
 		Assert.Equal(c.coins, GameData.instance.coins);
+
+		// A collected coin that the pool hands out again is shown, its particles hidden.
+		Coin used = _collected.Find(k => k.gameObject.active);
+		GameObjectPool.DeSpawnObject(used.gameObject);
+		while (GameObjectPool.SpawnObject(used.gameObject) != used.gameObject) { }
+		Assert.True(used.gfx[0].gameObject.active);
+		Assert.False(used.transform.FindChild("particle").gameObject.active);
 	}
 
 	// Cheat keys: V shield, B magnet, N double coins.
@@ -153,6 +165,21 @@ public class RunTests : GameTest {
 		Assert.Contains(_collected, k => k.type == CoinTypes.Silver);
 		Assert.Equal(2 * CollectedValue(), c.coins);
 		Assert.Equal(c.coins, GameData.instance.coins);
+	}
+
+	// The bought level (1 s at level 1) adds its time to the manager's base time.
+	[Fact]
+	public void PowerUps_DoubleCoinsLastsItsBaseTimePlusTheBoughtUpgrade() {
+		GameData.instance.upgrades[0].currentLevel = 1;
+		PowerUpManager.instance.doubleCoinsBaseDuration = 0.5f;
+		MainCharacterController c = StartRun();
+		c.GetComponent<MainCharacterPowerUpEffects>().useCheatKeys = true;
+		Player.Wait(1f);
+		Player.Key(KeyCode.N, 0.1f);
+		Player.Wait(1f);
+		Assert.Equal(2, c.coinValueMultiplier);
+		Player.Wait(0.5f);
+		Assert.Equal(1, c.coinValueMultiplier);
 	}
 
 	[Fact]

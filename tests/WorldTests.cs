@@ -104,11 +104,15 @@ public class WorldTests : GameTest {
 		Track.RunTo("interactive");
 		ParticleSystem burst = runner.currentSegment.GetComponentInChildren<OnTriggerEmitParticle>().pSystem;
 		Assert.False(burst.isPlaying);
-		Animation[] props = runner.currentSegment.nextSegment.GetComponentInChildren<InteractiveSegmentPlayAnimation>().objectToPlayAnimation;
+		InteractiveSegmentPlayAnimation play = runner.currentSegment.nextSegment.GetComponentInChildren<InteractiveSegmentPlayAnimation>();
+		Animation[] props = play.objectToPlayAnimation;
 		Player.Wait(Player.frameLength); // its first frame
 		Assert.True(props[0].IsPlaying("sway"));
 		Assert.False(props[1].IsPlaying("sway"));
 		Track.Until(() => props[1].IsPlaying("sway"), 1f);
+		// An interaction after the whole sequence has played does nothing.
+		play.playOnEnable = false;
+		play.InteractionDone();
 		Track.Until(() => burst.isPlaying, 2f);
 		Assert.True(runner.isAlive);
 	}

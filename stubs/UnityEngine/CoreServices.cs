@@ -28,7 +28,7 @@ namespace UnityEngine {
 		Mouse0 = 323, Mouse1, Mouse2
 	}
 
-	public enum TouchPhase { Began, Moved, Ended }
+	public enum TouchPhase { Began, Moved, Ended, Canceled }
 
 	public struct Touch {
 		public int fingerId { get; set; }
