@@ -132,11 +132,10 @@ public class SwipeDetector : MonoBehaviour {
 			
 			if (touch.phase == TouchPhase.Began) {
 				
-				// A new touch resets its record; the start position is the reference for drag
-				// swipes.
+				// A new touch resets the rest of its record; the start position, set above, is the
+				// reference for drag swipes.
 				touchInfoArray[touch.fingerId].swapDirection = SwipeDirection.none;
 				
-				touchInfoArray[touch.fingerId].startPosition = touch.position;
 				touchInfoArray[touch.fingerId].touchPosition = touch.position;
 				
 				touchInfoArray[touch.fingerId].timeSwipeStarted = Time.time;
