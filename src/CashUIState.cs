@@ -33,7 +33,7 @@ public class CashUIState : UIState
 	// The store's answer comes back through StoreManager's purchase callbacks, which GameData sets.
 	public void BuyButtonPressed(GameObject btn)
 	{
-		UIStoreItem slot = (btn.transform.parent as Transform).GetComponent<UIStoreItem>();
+		UIStoreItem slot = btn.transform.parent.GetComponent<UIStoreItem>();
 		StoreManager.instance.Purchase(slot.storeLocalId);
 	}
 

@@ -44,7 +44,7 @@ public class Coin : MonoBehaviour {
 	/// The spin runs in FixedUpdate, so it goes at a fixed amount per physics step.
 	/// </summary>
 	void FixedUpdate () {
-		gfx[0].transform.RotateAroundLocal(Vector3.up, this.rotationSpeed);
+		gfx[0].transform.RotateAroundLocal(Vector3.up, rotationSpeed);
 		if (_attractByMagnite) {
 			_tempVect = _target.position - transform.position;
 			// Pull speed follows the character's speed. At speed 10 with a multiplier of 2 the
@@ -61,31 +61,31 @@ public class Coin : MonoBehaviour {
 		// Power-up coins start their effect on the character and hide. Every other type pays its
 		// value through OnCollect.
 		if (triggerCollider.gameObject.CompareTag("CoinCollector")){
-			if (this.type == CoinTypes.PowerUpDouble) {
+			if (type == CoinTypes.PowerUpDouble) {
 				mcc.CollectPowerUp(1);
 				triggerCollider.transform.parent.GetComponent<MainCharacterPowerUpEffects>().ActvateDubleCoins();
 				_ps.gameObject.SetActiveRecursively(true);
 				_ps.Play();
 				SetGfxActive(false);
-			} else if (this.type == CoinTypes.PowerUpMagnet) {
+			} else if (type == CoinTypes.PowerUpMagnet) {
 				mcc.CollectPowerUp(1);
 				triggerCollider.transform.parent.GetComponent<MainCharacterPowerUpEffects>().ActivateMagnet();
 				_ps.gameObject.SetActiveRecursively(true);
 				_ps.Play();
 				SetGfxActive(false);
-			} else if (this.type == CoinTypes.PowerUpShield) {
+			} else if (type == CoinTypes.PowerUpShield) {
 				mcc.CollectPowerUp(1);
 				triggerCollider.transform.parent.GetComponent<MainCharacterPowerUpEffects>().ActivateShield();
 				_ps.gameObject.SetActiveRecursively(true);
 				_ps.Play();
 				SetGfxActive(false);
 			} else {
-				mcc.CollectCoin(this.OnCollect());
+				mcc.CollectCoin(OnCollect());
 			}
 		}
 		// Entering the magnet area starts the pull toward that trigger's transform, but only for
 		// coins that allow it.
-		if (triggerCollider.gameObject.CompareTag("MaginiteEffectArea") && this.canBeAttracetd) {
+		if (triggerCollider.gameObject.CompareTag("MaginiteEffectArea") && canBeAttracetd) {
 			_attractByMagnite = true;
 			_target = triggerCollider.transform;
 		}

@@ -347,9 +347,9 @@ public class MainCharacterController : MonoBehaviour
 				// Animation speed follows the ratio to the start speed. With the defaults, a speed
 				// of 35 plays the run at 35 / 20 = 1.75. SetAnimationsSpeed clamps the result to
 				// 1..2.
-				SetAnimationsSpeed(this.speed / startSpeed);
+				SetAnimationsSpeed(speed / startSpeed);
 				
-				_mmPlayer.MoveForward(this.speed);
+				_mmPlayer.MoveForward(speed);
 			}
 			else
 			{
@@ -451,7 +451,7 @@ public class MainCharacterController : MonoBehaviour
 		}
 		
 		// Save the current position to do a look while moving 
-		_prevPosition.Set(transform.position.x, transform.position.y, transform.position.z);;
+		_prevPosition.Set(transform.position.x, transform.position.y, transform.position.z);
 		_prevLianaAnchorPosition.Set(lianaAnchor.position.x, lianaAnchor.position.y, lianaAnchor.position.z);
 	}
 	
@@ -556,7 +556,7 @@ public class MainCharacterController : MonoBehaviour
 		{
 			Fork _tempFork = (_currentSegment as Fork);
 			
-			if (_tempFork && Physics.Linecast(_prevPosition + _triggerCollisionOffset, base.transform.position + _triggerCollisionOffset, out _triggerCollisionHitInfo, forkTriggerLayer))
+			if (_tempFork && Physics.Linecast(_prevPosition + _triggerCollisionOffset, transform.position + _triggerCollisionOffset, out _triggerCollisionHitInfo, forkTriggerLayer))
 			{
 				switch (_triggerCollisionHitInfo.transform.name)
 				{
@@ -605,7 +605,7 @@ public class MainCharacterController : MonoBehaviour
 			}
 		}
 
-		if (Physics.Linecast(_prevPosition + _triggerCollisionOffset, base.transform.position + _triggerCollisionOffset, out _triggerCollisionHitInfo, terrainTriggerLayer))
+		if (Physics.Linecast(_prevPosition + _triggerCollisionOffset, transform.position + _triggerCollisionOffset, out _triggerCollisionHitInfo, terrainTriggerLayer))
 		{
 			// send a message to the hitted trigger, so it can react on its own.
 			if (_lastHittedTrigger != _triggerCollisionHitInfo.transform)
@@ -673,7 +673,7 @@ public class MainCharacterController : MonoBehaviour
 
 		_triggerCollisionOffset.y = 0.0f;
 
-		if (Physics.Linecast(_prevPosition + _triggerCollisionOffset, base.transform.position + _triggerCollisionOffset, out _triggerCollisionHitInfo, terrainTriggerLayer))
+		if (Physics.Linecast(_prevPosition + _triggerCollisionOffset, transform.position + _triggerCollisionOffset, out _triggerCollisionHitInfo, terrainTriggerLayer))
 		{
 			switch (_triggerCollisionHitInfo.transform.name)
 			{

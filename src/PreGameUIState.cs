@@ -51,14 +51,14 @@ public class PreGameUIState : UIState
 
 	public void BuyButtonPressed(GameObject btn)
 	{
-		Debug.Log("BuyButtonPressed" + (btn.transform.parent as Transform).name);
+		Debug.Log("BuyButtonPressed" + btn.transform.parent.name);
 		// Slot names are bonus indices, so "00003" parses to 3. Renaming a slot breaks this
 		// lookup.
-		int index = int.Parse((btn.transform.parent as Transform).name);
+		int index = int.Parse(btn.transform.parent.name);
 		switch(GameData.instance.BuyBonus(index))
 		{
 			case GameData.ShopBuyResults.Ok:
-				(btn.transform.parent as Transform).GetComponent<UIShopItem>().FillShopItemFields(GameData.instance.bonuses[index]);
+				btn.transform.parent.GetComponent<UIShopItem>().FillShopItemFields(GameData.instance.bonuses[index]);
 				break;
 			case GameData.ShopBuyResults.NoMoney:
 				// When money runs short, a confirm dialog offers the market and a content request

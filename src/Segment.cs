@@ -92,7 +92,7 @@ public class Segment : MonoBehaviour {
 	/// camera view; an unused segment ahead stays even when unseen.
 	/// </summary>
 	protected void OnUpdate () {
-		if (_used == true && !_terrainRenderer.isVisible) {			
+		if (_used && !_terrainRenderer.isVisible) {			
 			Despawn();
 		}
 	}
@@ -116,7 +116,7 @@ public class Segment : MonoBehaviour {
 	/// </summary>
 	public void SetAsUsed (){
 		_used = true;
-		if ((bool)_director) {
+		if (_director) {
 			_director.SegmentUsed();
 		}
 	}

@@ -44,12 +44,12 @@ public class ShopUIState : UIState
 	public void BuyButtonPressed(GameObject btn)
 	{
 		// The slot's name is its upgrade index, written as D5 in Fill.
-		int index = int.Parse((btn.transform.parent as Transform).name);
+		int index = int.Parse(btn.transform.parent.name);
 		switch(GameData.instance.BuyUpgrade(index))
 		{
 			case GameData.ShopBuyResults.Ok:
 
-				(btn.transform.parent as Transform).SendMessage("SetUpgradeValue",GameData.instance.upgrades[index]);
+				btn.transform.parent.SendMessage("SetUpgradeValue",GameData.instance.upgrades[index]);
 				break;
 			case GameData.ShopBuyResults.NoMoney:
 

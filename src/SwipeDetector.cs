@@ -149,13 +149,13 @@ public class SwipeDetector : MonoBehaviour {
 			
 				if (Mathf.Abs(touch.position.x - touchInfoArray[touch.fingerId].startPosition.x) > Mathf.Abs(touch.position.y - touchInfoArray[touch.fingerId].startPosition.y)) {
 				
-					if (touch.position.x - (touchInfoArray[touch.fingerId].startPosition.x) > (swipeLength * Screen.dpi)) {
+					if (touch.position.x - touchInfoArray[touch.fingerId].startPosition.x > (swipeLength * Screen.dpi)) {
 						
 						_swiped = Right;
 						touchInfoArray[touch.fingerId].swipeComplete = true;
 					}
 					
-					if (touch.position.x - (touchInfoArray[touch.fingerId].startPosition.x) < -(swipeLength * Screen.dpi)) {
+					if (touch.position.x - touchInfoArray[touch.fingerId].startPosition.x < -(swipeLength * Screen.dpi)) {
 						
 						_swiped = Left;
 						touchInfoArray[touch.fingerId].swipeComplete = true;
@@ -163,13 +163,13 @@ public class SwipeDetector : MonoBehaviour {
 				}
 				else {
 					
-					if (touch.position.y - (touchInfoArray[touch.fingerId].startPosition.y) > (swipeLength * Screen.dpi)) {
+					if (touch.position.y - touchInfoArray[touch.fingerId].startPosition.y > (swipeLength * Screen.dpi)) {
 						
 						_swiped = Up;
 						touchInfoArray[touch.fingerId].swipeComplete = true;
 					}
 		
-					if (touch.position.y - (touchInfoArray[touch.fingerId].startPosition.y) < -(swipeLength * Screen.dpi)) {
+					if (touch.position.y - touchInfoArray[touch.fingerId].startPosition.y < -(swipeLength * Screen.dpi)) {
 						
 						_swiped = Down;
 						touchInfoArray[touch.fingerId].swipeComplete = true;
