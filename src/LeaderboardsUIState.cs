@@ -97,9 +97,7 @@ public class LeaderboardsUIState : UIState
 		loadingObject.SetActiveRecursively(true);
 		Clear();
 
-        string leaderboard = string.Empty;
-
-		leaderboard = PluginsIDManager.instance.googlePlayLeaderboardID;
+        string leaderboard = PluginsIDManager.instance.googlePlayLeaderboardID;
 
         SocialManager.instance.LoadScoresWithinRanges(leaderboard, _range, _userScope, _timeScope, 
                                                       OnScoreLoaded);
@@ -110,9 +108,7 @@ public class LeaderboardsUIState : UIState
         loadingObject.SetActiveRecursively(true);
         Clear();
 
-        string leaderboard = string.Empty;
-
-        leaderboard = PluginsIDManager.instance.googlePlayLeaderboardID;
+        string leaderboard = PluginsIDManager.instance.googlePlayLeaderboardID;
 
         SocialManager.instance.LoadScoresWithinRanges(leaderboard, _range, _userScope, _timeScope,
                                                       OnScoreLoaded);
@@ -170,7 +166,7 @@ public class LeaderboardsUIState : UIState
 		newButton.transform.parent = grid.transform;
 		newButton.transform.localScale = uiLeaderboardItemPrefab.transform.localScale;
 		
-		newButton.gameObject.name = position.ToString("D5");
+		newButton.name = position.ToString("D5");
 
 		// Routes the button's message to this state's Next or Prev handler.
 		newButton.GetComponent<UIButtonMessage>().target = gameObject;

@@ -245,8 +245,7 @@ public class MegaMovePlayer : MonoBehaviour
 		float totalLength = follow.Targets[0].shape.CalcLength(100);
 		
 		// With a length of 200, position 0.5 gives distance 100.
-		float newDist = totalLength * position;
-		distance = newDist;
+		distance = totalLength * position;
 		follow.distance = distance;
 	}
 	

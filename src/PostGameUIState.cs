@@ -57,8 +57,6 @@ public class PostGameUIState : UIState
 
 		quoteLabel.text = String.Empty;
 
-        string leaderboard = string.Empty;
-
 		// Achievement tiers: distance 5000 and 10000, coins 1000 and 5000. Each higher tier also
 		// reports the lower one.
 		if(PlayGameServices.isSignedIn())
@@ -87,7 +85,7 @@ public class PostGameUIState : UIState
 		}
 
 		// The score is reported through SocialManager whether or not Play Games is signed in.
-		leaderboard = PluginsIDManager.instance.googlePlayLeaderboardID;
+		string leaderboard = PluginsIDManager.instance.googlePlayLeaderboardID;
 
         if(SocialManager.instance.IsSignedIn())
 		{
