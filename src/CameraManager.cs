@@ -79,8 +79,8 @@ public class CameraManager : MonoBehaviour {
 				// toward the look-at point.
 				_tempPos.Set(_mainCameraManager.transform.position.x, _mainCameraManager.transform.position.y, _mainCameraManager.transform.position.z);
 				transform.position = _tempPos;
-				Quaternion lookAtRot1 = Quaternion.LookRotation(_mainCameraManager.GetPositionToLookAtInIntro() - transform.position);
-				transform.rotation = Quaternion.Slerp(transform.rotation, lookAtRot1, Time.deltaTime * lookAtLerpSpeed);
+				Quaternion cutsceneLookAtRot = Quaternion.LookRotation(_mainCameraManager.GetPositionToLookAtInIntro() - transform.position);
+				transform.rotation = Quaternion.Slerp(transform.rotation, cutsceneLookAtRot, Time.deltaTime * lookAtLerpSpeed);
 				break;
 		}
 	}

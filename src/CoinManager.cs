@@ -103,7 +103,7 @@ public class CoinManager : MonoBehaviour {
 	#endregion
 	
 	GameObject GetNextCoinPrefab () {
-		if (this.onlyBonusCoin) {
+		if (onlyBonusCoin) {
 			return bonusCoinPrefab;
 		}
 		// The roll is checked against cumulative bands. With rare probabilities 5 and 10, rolls
@@ -123,8 +123,7 @@ public class CoinManager : MonoBehaviour {
 		
 	GameObject GetNextBonusPrefab () {
 		// The upper bound is exclusive, so every prefab has an equal chance.
-		int _randomIndex = Random.Range(0, bonusPrefabs.Length);
-		return bonusPrefabs[_randomIndex];
+		return bonusPrefabs[Random.Range(0, bonusPrefabs.Length)];
 	}
 		
 	public GameObject InstantiateCoin(Vector3 position, Quaternion rotation) {
@@ -137,10 +136,10 @@ public class CoinManager : MonoBehaviour {
 	public GameObject InstantiateBonus(Vector3 position, Quaternion rotation) {
 		// With no bonus prefabs nothing spawns and null is returned.
 		if (bonusPrefabs.Length > 0) {
-			GameObject coinToSpawn = GameObjectPool.SpawnObject(GetNextBonusPrefab());
-			coinToSpawn.transform.position = position;
-			coinToSpawn.transform.rotation = rotation;
-			return coinToSpawn;
+			GameObject bonusToSpawn = GameObjectPool.SpawnObject(GetNextBonusPrefab());
+			bonusToSpawn.transform.position = position;
+			bonusToSpawn.transform.rotation = rotation;
+			return bonusToSpawn;
 		}
 		return null;
 	}

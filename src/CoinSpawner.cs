@@ -43,11 +43,11 @@ public class CoinSpawner : MonoBehaviour {
 	/// </summary>
 	public void SpawnCoinsAndBonuses(){
 		if (_coinManager.ShouldSpawnCoin() && coinPatterns.Length > 0) {
-			this.SpawnPattern (coinPatterns [Random.Range(0, coinPatterns.Length)]);
+			SpawnPattern (coinPatterns [Random.Range(0, coinPatterns.Length)]);
 		}
 		if (_coinManager.ShouldSpawnBonus() && powerUpPlacers.Length > 0) {
 			int rand = Random.Range (0, powerUpPlacers.Length); //Sceglie a caso uno dei powerup placer e vi crea un power-up
-			this.SpawnSingleBonus (powerUpPlacers[rand].dist, powerUpPlacers[rand].height, powerUpPlacers[rand].lane);
+			SpawnSingleBonus (powerUpPlacers[rand].dist, powerUpPlacers[rand].height, powerUpPlacers[rand].lane);
 		}
 	}
 
@@ -77,8 +77,8 @@ public class CoinSpawner : MonoBehaviour {
 	        float baseV = gm.mainCharacterController.speed;
 	        float v = Mathf.Sqrt(baseV*baseV+upV*upV);
 	        // upV / baseV is the tangent of the launch angle, which is used directly as the slope.
-	        float sinus = upV / baseV;
-	        float alfa = Mathf.Atan(sinus);
+	        float tanAlfa = upV / baseV;
+	        float alfa = Mathf.Atan(tanAlfa);
 	        float height = 0.0f;
 
 	        float start, end;
@@ -91,13 +91,10 @@ public class CoinSpawner : MonoBehaviour {
 	        }
 	        float dist = start;
 	        float cosalpa = Mathf.Cos(alfa);
-	        float tanalfa = Mathf.Tan(alfa);
 	        // The end point is excluded, and coinDistance must be positive for the loop to finish.
 	        while (dist < end) {
-	            // From here on this variable holds the horizontal distance from the start of the
-	            // line.
-	            tanalfa = dist - start;
-	            height = tanalfa * sinus - (tanalfa * tanalfa) * (g / (2 * v * v * cosalpa * cosalpa));
+	            float x = dist - start;
+	            height = x * tanAlfa - (x * x) * (g / (2 * v * v * cosalpa * cosalpa));
 	            
 	            // Once past the landing point, coins stay at base height.
 	            if (height < 0)
@@ -199,8 +196,8 @@ public class CoinSpawner : MonoBehaviour {
 		// Uses startSpeed, so the preview shows the arc at the starting speed.
 		float baseV = mcController.startSpeed;
         float v = Mathf.Sqrt(baseV * baseV + upV * upV);
-        float sinus = upV / baseV;
-        float alfa = Mathf.Atan(sinus);
+        float tanAlfa = upV / baseV;
+        float alfa = Mathf.Atan(tanAlfa);
         float height = 0.0f;
 		
 		float start, end;
@@ -213,10 +210,9 @@ public class CoinSpawner : MonoBehaviour {
 		}
 		float dist = start;
 		float cosalpa = Mathf.Cos(alfa);
-		float tanalfa = Mathf.Tan(alfa);
 		while (dist < end) {
-			tanalfa = dist - start;
-			height = tanalfa * sinus - (tanalfa * tanalfa) * (g / (2 * v * v * cosalpa * cosalpa));
+			float x = dist - start;
+			height = x * tanAlfa - (x * x) * (g / (2 * v * v * cosalpa * cosalpa));
 			
 			if (height < 0)
 				height = 0;

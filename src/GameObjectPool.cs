@@ -117,17 +117,17 @@ public class GameObjectPool : MonoBehaviour {
 			return _tempGO;
 	}
 	
-	void Despawn(GameObject gameObject)
+	void Despawn(GameObject go)
 	{
-		gameObject.SetActiveRecursively(false);
-		if(_instances.ContainsKey(gameObject.name))
+		go.SetActiveRecursively(false);
+		if(_instances.ContainsKey(go.name))
 		{
-			_instances[gameObject.name].Enqueue(gameObject);
+			_instances[go.name].Enqueue(go);
 		}
 		else
 		{
-			_instances[gameObject.name] = new Queue<GameObject>();
-			_instances[gameObject.name].Enqueue(gameObject);
+			_instances[go.name] = new Queue<GameObject>();
+			_instances[go.name].Enqueue(go);
 		}
 	}
 }
