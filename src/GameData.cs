@@ -304,7 +304,7 @@ public class GameData : MonoBehaviour {
 		}
 		else
 		{
-			_social = 0;
+			_social = SocialManager.SOCIAL_LOCAL;
 		}
 		
 		if(PlayerPrefs.HasKey("tutorialDone"))
@@ -365,8 +365,7 @@ public class GameData : MonoBehaviour {
 	public long score
 	{
 		get{			
-			float mall = (_gd.mainCharacterController.distance + _gd.mainCharacterController.coins + _gd.mainCharacterController.powerUpsCollected*100)*scoreMultiplier;
-			return (long)mall;
+			return (long)((_gd.mainCharacterController.distance + _gd.mainCharacterController.coins + _gd.mainCharacterController.powerUpsCollected*100)*scoreMultiplier);
 		}
 	}
 	

@@ -133,12 +133,12 @@ public class GameDirector : MonoBehaviour {
 	public void StartRunning()
 	{
 		GameData gd = GameData.instance;
-		if(gd.bonuses[1].owned > 0)
+		if(gd.bonuses[(int)BonusTypes.SuperMedals].owned > 0)
 		{
 			CoinManager.instance.onlyBonusCoin = true;
-			gd.bonuses[1].owned--;
-			if(gd.bonuses[1].owned < 0)
-				gd.bonuses[1].owned = 0;
+			gd.bonuses[(int)BonusTypes.SuperMedals].owned--;
+			if(gd.bonuses[(int)BonusTypes.SuperMedals].owned < 0)
+				gd.bonuses[(int)BonusTypes.SuperMedals].owned = 0;
 		}
 		else
 		{

@@ -86,14 +86,13 @@ public class MainCharacterBonusEffects : IgnoreTimeScale
 	
 	public void ActivateSecondChance()
 	{
-		// Slot 0 is the SecondChance flag that IsActive reads back.
-		_bonusArray[0] = true; // set the second chance as actived
+		_bonusArray[(int)BonusTypes.SecondChance] = true; // set the second chance as actived
 		_mcController.reborn = true; // set the actor controller as ready to be activated
 	}
 	
 	public void DeactivateSecondChance()
 	{
-		_bonusArray[0] = false; // set the second chance as deactivated
+		_bonusArray[(int)BonusTypes.SecondChance] = false; // set the second chance as deactivated
 		_mcController.reborn = false; // the actor controller can no longer be reborn
 	}
 

@@ -8,7 +8,7 @@ public class MainMenuUIState : UIState
 
 	private void Start()
 	{
-		// Shows MainMenu's background panel as hidden.
+		// Shows the version number.
 		versionLabel.text = "v, " + VersionNumber.instance.versionNumberString;
 	}
 
